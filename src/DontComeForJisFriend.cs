@@ -1,0 +1,9 @@
+/// <summary>
+/// Jis variant with isFriend set to true.
+/// </summary>
+public class DontComeForJisFriend : DontComeForJis
+{
+    public DontComeForJisFriend() : base(true)
+    {
+    }
+}

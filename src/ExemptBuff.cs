@@ -1,0 +1,14 @@
+/// <summary>
+/// Buff that sets DR to 100 for one turn from the given start.
+/// </summary>
+public class ExemptBuff : SimplePropertyBuff
+{
+    public ExemptBuff(int start) : base("巨龙——龙啸", "获得一回合免疫", input =>
+    {
+        var (p, extra) = input;
+        p.DR = 100;
+        return (p, extra);
+    }, BuffTag.BUFF, new TurnDuration(start, 1))
+    {
+    }
+}

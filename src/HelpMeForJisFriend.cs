@@ -1,0 +1,9 @@
+/// <summary>
+/// Jis variant with isFriend set to true.
+/// </summary>
+public class HelpMeForJisFriend : HelpMeForJis
+{
+    public HelpMeForJisFriend() : base(true)
+    {
+    }
+}

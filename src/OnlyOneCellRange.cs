@@ -1,0 +1,6 @@
+public class OnlyOneCellRange : CenterRadiusRange
+{
+    public OnlyOneCellRange(HexCoordinates point) : base(point, 1)
+    {
+    }
+}

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIManager : MonoBehaviour
+{
+    [SerializeField] private Canvas canvas;
+    private Dictionary<UIType, GameObject> dicUI;
+
+    /// <summary>
+    /// The dictionary is built in the constructor, so it exists before Awake and even with no
+    /// canvas assigned.
+    /// </summary>
+    public UIManager()
+    {
+        dicUI = new Dictionary<UIType, GameObject>();
+    }
+    
+    /// <summary>
+    /// Returns the cached instance for the type, or loads it from Resources under the canvas once;
+    /// returns null when the canvas is unset.
+    /// </summary>
+    public GameObject GetSingleUI(UIType type)
+    {
+        Canvas p_canvas = canvas;
+        if (p_canvas == null)
+        {
+            Debug.LogError("Canvas 不存在");
+            return null;
+        }
+
+        if (dicUI.TryGetValue(type, out var VARIABLE))
+        {
+            return VARIABLE;
+        }
+        
+        GameObject resgo = GameObject.Instantiate(  Resources.Load<GameObject>(type.Path),p_canvas.transform);
+        dicUI.Add(type, resgo);
+        resgo.name = type.Name;
+        return resgo;
+    }
+
+    /// <summary>
+    /// Lookup only; never instantiates, returns null when the UI was not created.
+    /// </summary>
+    public GameObject OnlyGetSingleUI (UIType type)
+    {
+        if (dicUI.TryGetValue(type, out var VARIABLE))
+        {
+            return VARIABLE;
+        }
+        
+        return null;
+    }
+    
+    public void DestroySingleUI(UIType type)
+    {
+        if (dicUI.ContainsKey(type))
+        {
+            // Removing the entry lets a later GetSingleUI load a fresh instance.
+            Destroy(dicUI[type]);
+            dicUI.Remove(type);
+        }
+    }
+}
