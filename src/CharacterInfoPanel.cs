@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using HelperTool;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DataForm.Entity;
 using Microlight.MicroBar;
 using UnityEngine;
 using UnityEngine.Events;

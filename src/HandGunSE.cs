@@ -17,10 +17,10 @@ public class HandGunSE : AbsSpecialEffect
         Description += "魔法师佩戴后有50%概率使CD-1，有50%概率使技能伤害提升50%。";
         switch (EntityLoader.GetEntityType(entity))
         {
-            case EntityType.Rabbit:
+            case EntityLoader.EntityType.菲利斯:
                 entity.FirstSkill = new RockShell();
                 break;
-            case EntityType.Magician:
+            case EntityLoader.EntityType.安娜:
                 break;
             default:
                 break;

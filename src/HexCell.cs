@@ -12,8 +12,21 @@ public class HexCell : MonoBehaviour
     public bool isTouched;     ///已触碰
     public bool isAlternative; ///是替代色
     public bool isCurrentEntityCell; ///是当前行动角色所在单元格
+    public bool hasAddonColor; ///有附加色
+    public Color addonColor;   ///附加色，HexGrid绘制时盖过其他颜色
     /// <summary>
     /// Skills that currently mark this cell.
     /// </summary>
     public HashSet<AbsSkill> SkillAdditionState = new();
+
+    public void SetAddonColor(Color color)
+    {
+        addonColor = color;
+        hasAddonColor = true;
+    }
+
+    public void ResetAddonColor()
+    {
+        hasAddonColor = false;
+    }
 }

@@ -199,7 +199,7 @@ public class HexGrid : MonoBehaviour, IEnumerable<HexCell>
             cell.color = defaultColor;
             // Colours are rebuilt from scratch each frame. Priority, lowest to highest: default,
             // then entity range (a later entity overwrites an earlier one), then current entity,
-            // then touched. The highlight is set on its own.
+            // then touched, then an addon colour. The highlight is set on its own.
             highlight.color = Color.white;
 
             // 遍历所有敌方和玩家实体作用范围，同时改变格子颜色
@@ -225,6 +225,10 @@ public class HexGrid : MonoBehaviour, IEnumerable<HexCell>
             else if (cell.isCurrentEntityCell)
             {
                 cell.color = currentEntityCellColor;
+            }
+            if (cell.hasAddonColor)
+            {
+                cell.color = cell.addonColor;
             }
             if (cell.isAlternative)
             {
@@ -311,4 +315,20 @@ public class HexGrid : MonoBehaviour, IEnumerable<HexCell>
     public HexCell this[HexCoordinates coordinates] => cells[cellIndices[(coordinates.X, coordinates.Z)]];
 
     public List<HexCell> Cells => cells;
+
+    /// <summary>
+    /// The coordinates of the grid cells within radius of center, center included.
+    /// </summary>
+    public List<HexCoordinates> TrueRange(HexCoordinates center, uint radius) =>
+        cells.ConvertAll(c => c.coordinates).FindAll(new CenterRadiusRange(center, radius).Contains);
+
+    public HexCell GetCell(HexCoordinates coordinates) => this[coordinates];
+
+    /// <summary>
+    /// The entities of another camp than entity's whose range meets the grid cells within radius
+    /// of center.
+    /// </summary>
+    public List<AbsEntity> TrueRangeEntities(HexCoordinates center, uint radius, AbsEntity entity) =>
+        FightController.Instance.PositionManager.DetectEntitiesIn(new CenterRadiusRange(center, radius))
+            .FindAll(e => e.campTag != entity.campTag);
 }

@@ -30,10 +30,10 @@ public class NormalSkillForPhyllis : AbsSkill
         // The move phase must fully finish before the attack phase starts, because the attack
         // range is built around SelfEntity.position after the move.
         IEnumerator<ElementaryAction> moveAct = SkillHelper.ScaffoldedAct(
-            onTouchSelect: () => NormalSkill_OnTouchSelect(),
-            onTouchConfirm: () => NormalSkill_OnTouchConfirm(),
-            onConfirm: SkillHelper.SimpleOnCancel,
-            onTouchCancel: (gridTouchInputData) => NormalSkill_OnTouchCancel(gridTouchInputData)
+            init: () => NormalSkill_OnTouchSelect(),
+            onConfirm: () => NormalSkill_OnTouchConfirm(),
+            onCancel: SkillHelper.SimpleOnCancel,
+            onClickGridCell: (gridTouchInputData) => NormalSkill_OnTouchCancel(gridTouchInputData)
         );
         // Each phase's actions are passed straight through to the caller, so whoever drives OnAct
         // sees one continuous sequence of actions.
@@ -41,10 +41,10 @@ public class NormalSkillForPhyllis : AbsSkill
             yield return moveAct.Current;
 
         IEnumerator<ElementaryAction> attackAct = SkillHelper.ScaffoldedAct(
-            onTouchSelect: () => NormalSkill_OnTouchSelect2(),
-            onTouchConfirm: () => NormalSkill_OnTouchConfirm2(),
-            onConfirm: () => NormalSkill_OnConfirm2(),
-            onTouchCancel: (gridTouchInputData) => NormalSkill_OnTouchCancel2(gridTouchInputData)
+            init: () => NormalSkill_OnTouchSelect2(),
+            onConfirm: () => NormalSkill_OnTouchConfirm2(),
+            onCancel: () => NormalSkill_OnConfirm2(),
+            onClickGridCell: (gridTouchInputData) => NormalSkill_OnTouchCancel2(gridTouchInputData)
         );
         while (attackAct.MoveNext())
             yield return attackAct.Current;

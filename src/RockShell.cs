@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Hex;
 
 /// <summary>
 /// Single-target magic skill with no cooldown; confirmed hits deal 250% of the caster's current

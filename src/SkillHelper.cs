@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Hex;
 
 public static class SkillHelper
 {

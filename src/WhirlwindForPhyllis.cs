@@ -28,10 +28,10 @@ public class WhirlwindForPhyllis : AbsSkill
         // The scaffold is returned directly, so the move and the area hit both happen inside the
         // one confirm handler.
         return SkillHelper.ScaffoldedAct(
-            onTouchSelect: () => NormalSkill_OnTouchSelect(),
-            onTouchConfirm: () => NormalSkill_OnTouchConfirm(),
-            onConfirm: SkillHelper.SimpleOnCancel,
-            onTouchCancel: (gridTouchInputData) => NormalSkill_OnTouchCancel(gridTouchInputData)
+            init: () => NormalSkill_OnTouchSelect(),
+            onConfirm: () => NormalSkill_OnTouchConfirm(),
+            onCancel: SkillHelper.SimpleOnCancel,
+            onClickGridCell: (gridTouchInputData) => NormalSkill_OnTouchCancel(gridTouchInputData)
         );
 
         IEnumerator<ExtendedElementaryAction> NormalSkill_OnTouchSelect()

@@ -1,0 +1,29 @@
+// Stand-in for UnityEngine.UI.Button: runs its onClick listeners when the EventSystem sends it a click.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Button : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        // Listeners are added at run time and are not copied by Instantiate, as in Unity.
+        private readonly ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick => m_OnClick;
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (!isActiveAndEnabled || !interactable)
+            {
+                return;
+            }
+            m_OnClick.Invoke();
+        }
+    }
+}

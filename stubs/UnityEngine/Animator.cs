@@ -1,0 +1,62 @@
+// Stand-in for UnityEngine.Animator: parameters in dictionaries and a current state; no controller graph, so the state changes only by Play.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        /// <summary>
+        /// The state the animator starts in.
+        /// </summary>
+        public string defaultState = "Idle";
+
+        public float speed = 1f;
+
+        private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        private string state;
+        private float stateTime;
+
+        public void SetBool(string name, bool value) => bools[name] = value;
+
+        public bool GetBool(string name) => bools.TryGetValue(name, out var value) && value;
+
+        public void SetFloat(string name, float value) => floats[name] = value;
+
+        public float GetFloat(string name) => floats.TryGetValue(name, out var value) ? value : 0f;
+
+        /// <summary>
+        /// A trigger is a bool that stays set until ResetTrigger; no transition consumes it.
+        /// </summary>
+        public void SetTrigger(string name) => bools[name] = true;
+
+        public void ResetTrigger(string name) => bools[name] = false;
+
+        /// <summary>
+        /// Enters the state at once; the layer is ignored (there is one), the time is normalized.
+        /// </summary>
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
+        {
+            state = stateName;
+            stateTime = normalizedTime;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo(state ?? defaultState, stateTime);
+        }
+
+        /// <summary>
+        /// States change at once, so there is never a transition.
+        /// </summary>
+        public bool IsInTransition(int layerIndex)
+        {
+            return false;
+        }
+
+        private void Update()
+        {
+            stateTime += Time.deltaTime * speed;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.MeshRenderer: a Renderer for the mesh of a MeshFilter.
+namespace UnityEngine
+{
+    public class MeshRenderer : Renderer
+    {
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for UnityEngine.WaitForSeconds: a coroutine waits this long in scaled simulated time.
+namespace UnityEngine
+{
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+
+        public WaitForSeconds(float seconds)
+        {
+            this.seconds = seconds;
+        }
+    }
+}

@@ -1,0 +1,2 @@
+// The stand-in engine is one static world, so the tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
