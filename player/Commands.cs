@@ -1,0 +1,146 @@
+// The start's commands: what a person does with mouse and keyboard, fed to the stand-in engine.
+using System;
+using System.Globalization;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using UnityEngine.UI;
+
+public static class Commands
+{
+    /// <summary>Set when the game has ended the run.</summary>
+    public static bool Finished { get; set; }
+
+    /// <summary>Runs one command line; returns an error text, or null.</summary>
+    public static string Run(string line)
+    {
+        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return null;
+        string rest = line.Trim().Substring(words[0].Length).Trim();
+        switch (words[0])
+        {
+            case "frames":
+                Host.Run(int.Parse(rest));
+                return null;
+            case "click":
+            {
+                var target = Host.Find(rest);
+                if (target == null) return "no object " + rest;
+                Point(target);
+                Press();
+                Release();
+                return null;
+            }
+            case "down":
+            {
+                var target = Host.Find(rest);
+                if (target == null) return "no object " + rest;
+                Point(target);
+                Press();
+                return null;
+            }
+            case "up":
+                Release();
+                return null;
+            case "cell":
+                if (!PointCell(words)) return "no cell " + rest;
+                Press();
+                Release();
+                return null;
+            case "hover":
+                if (words.Length == 3 && int.TryParse(words[1], out _))
+                {
+                    if (!PointCell(words)) return "no cell " + rest;
+                }
+                else
+                {
+                    var target = Host.Find(rest);
+                    if (target == null) return "no object " + rest;
+                    Point(target);
+                }
+                Host.Step();
+                return null;
+            case "key":
+                Host.KeyDown(Enum.Parse<KeyCode>(rest));
+                Host.Step();
+                return null;
+            case "button":
+                Host.ButtonDown(rest);
+                Host.Step();
+                return null;
+            case "axis":
+                Host.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
+                Host.Step();
+                return null;
+            case "move":
+            {
+                var target = Host.Find(words[1]);
+                if (target == null) return "no object " + words[1];
+                target.transform.position = new Vector3(Number(words[2]), Number(words[3]), Number(words[4]));
+                Host.Step();
+                return null;
+            }
+            case "send":
+            {
+                var target = Host.Find(words[1]);
+                if (target == null) return "no object " + words[1];
+                var args = words.Skip(3).Cast<object>().ToArray();
+                var component = target.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetMethods().Any(m => m.Name == words[2] && m.GetParameters().Length == args.Length));
+                if (component == null) return "no method " + words[2] + " on " + words[1];
+                Host.Call(component, words[2], args);
+                Host.Step();
+                return null;
+            }
+            case "ui":
+                PrintUI();
+                return null;
+            default:
+                return "unknown command " + words[0];
+        }
+    }
+
+    private static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
+
+    /// <summary>The pointer goes over the object: a UI object is hit as such, a world object at its place on the screen.</summary>
+    private static void Point(GameObject target)
+    {
+        Host.PointerTarget = target;
+        if (!Host.IsUI(target) && Camera.main != null) Host.SetMousePosition(Camera.main.WorldToScreenPoint(target.transform.position));
+    }
+
+    private static bool PointCell(string[] words)
+    {
+        var grid = Object.FindObjectOfType<HexGrid>();
+        var cell = grid != null ? grid.GetCell(new HexCoordinates(int.Parse(words[1]), int.Parse(words[2]))) : null;
+        if (cell == null) return false;
+        Host.PointerTarget = null;
+        Host.SetMousePosition(Camera.main.WorldToScreenPoint(cell.transform.position));
+        return true;
+    }
+
+    private static void Press()
+    {
+        Host.MouseDown(0);
+        Host.Step();
+    }
+
+    private static void Release()
+    {
+        Host.MouseUp(0);
+        Host.Step();
+    }
+
+    /// <summary>Prints every active text and button with its path, as a person would read the screen.</summary>
+    public static void PrintUI()
+    {
+        foreach (var text in Object.FindObjectsOfType<Text>().Where(t => t.enabled))
+            Console.WriteLine(Host.PathOf(text.gameObject) + ": " + text.text);
+        foreach (var text in Object.FindObjectsOfType<TextMeshProUGUI>().Where(t => t.enabled))
+            Console.WriteLine(Host.PathOf(text.gameObject) + ": " + text.text);
+        foreach (var bar in Object.FindObjectsOfType<Microlight.MicroBar.MicroBar>())
+            Console.WriteLine(Host.PathOf(bar.gameObject) + ": bar " + bar.CurrentValue + "/" + bar.MaxHealth);
+        foreach (var button in Object.FindObjectsOfType<Button>().Where(b => b.enabled))
+            Console.WriteLine("[button] " + Host.PathOf(button.gameObject));
+    }
+}

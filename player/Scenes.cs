@@ -1,0 +1,42 @@
+// The start's scenes: each is built from prefabs in Resources/, as the engine would load it.
+using System;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class Scenes
+{
+    public static void Register()
+    {
+        Host.RegisterScene("FightScene", () => Build("Scenes/Fight/Main Camera", "Scenes/Fight/EventSystem", "Scenes/Fight/Fight", "Scenes/Fight/HexGrid"));
+    }
+
+    private static void Build(params string[] prefabs)
+    {
+        foreach (var path in prefabs)
+        {
+            var prefab = Resources.Load<GameObject>(path) ?? throw new ArgumentException("No prefab " + path);
+            Object.Instantiate(prefab).name = prefab.name;
+        }
+    }
+
+    /// <summary>The fight scene around a config, with the data manager as FightHelper.StartFight leaves it; the end is printed and ends the run.</summary>
+    public static void StartFight(string configPath)
+    {
+        Host.Reset();
+        Commands.Finished = false;
+        Register();
+        var config = Resources.Load<FightConfig>(configPath) ?? throw new ArgumentException("No fight config " + configPath);
+        new GameObject("FightDataManager").AddComponent<FightDataManager>().FightConfig = config;
+        FightDataManager.Instance.FightEndEvent.AddListener(result =>
+        {
+            Console.WriteLine("FightEndEvent: " + result);
+            Commands.Finished = true;
+        });
+        Host.LoadScene("FightScene");
+    }
+
+    public static void StartVillage()
+    {
+        throw new NotSupportedException("The village comes with its own issue.");
+    }
+}
