@@ -95,9 +95,37 @@ public static class Commands
             case "ui":
                 PrintUI();
                 return null;
+            case "save":
+                return InVillage(() => SaveHelper.Instance.SaveGame());
+            case "load":
+                if (!SaveHelper.Instance.HaveSave) return "no save";
+                // As a player continuing: the save is read, then the village is entered again.
+                return InVillage(() =>
+                {
+                    SaveHelper.Instance.LoadGame();
+                    SceneLoader.instance.LoadScene("MainScene", true);
+                });
+            case "fight":
+            {
+                var config = Resources.Load<FightConfig>(rest);
+                if (config == null) return "no fight config " + rest;
+                return InVillage(() => FightHelper.StartFight(config, result => Console.WriteLine("战斗结果: " + result)));
+            }
+            case "story":
+                return InVillage(FightHelper.StartFightStory);
             default:
                 return "unknown command " + words[0];
         }
+    }
+
+    /// <summary>Calls one of the game's entry points in the village after a frame, so the scene has started; a scene it loads is built and started by the two frames after.</summary>
+    private static string InVillage(Action call)
+    {
+        if (Host.ActiveScene != "MainScene") return "not in the village";
+        Host.Step();
+        call();
+        Host.Run(2);
+        return null;
     }
 
     private static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);

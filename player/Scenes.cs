@@ -8,6 +8,9 @@ public static class Scenes
     public static void Register()
     {
         Host.RegisterScene("FightScene", () => Build("Scenes/Fight/Main Camera", "Scenes/Fight/EventSystem", "Scenes/Fight/Fight", "Scenes/Fight/HexGrid"));
+        // The data managers and the scene loader come first: the village's Awakes reach them, and on a later load their copies destroy themselves.
+        Host.RegisterScene("MainScene", () => Build("Scenes/Village/WorldDataManager", "Scenes/Village/FightDataManager", "Scenes/Village/SceneLoader",
+            "Scenes/Village/Main Camera", "Scenes/Village/EventSystem", "Scenes/Village/Village"));
     }
 
     private static void Build(params string[] prefabs)
@@ -35,8 +38,12 @@ public static class Scenes
         Host.LoadScene("FightScene");
     }
 
+    /// <summary>The village as a new game starts it; FightHelper loads the fight and the village again by their scene names.</summary>
     public static void StartVillage()
     {
-        throw new NotSupportedException("The village comes with its own issue.");
+        Host.Reset();
+        Commands.Finished = false;
+        Register();
+        Host.LoadScene("MainScene");
     }
 }

@@ -111,8 +111,8 @@ public abstract class AbsEntity : MonoBehaviour
             else
             {
                 // Every special effect's hook is run to the end, even after one reports
-                // DamageMiss, so all effects see the hit; any single DamageMiss turns the hit into
-                // a miss.
+                // DamageMiss or ExemptDamage, so all effects see the hit; any single one of them
+                // spares the target the hit.
                 bool miss = false;
                 foreach (var special in SpecialEffects)
                 {
@@ -120,7 +120,7 @@ public abstract class AbsEntity : MonoBehaviour
                     var handle = special.OnBeforeApplyDamage(damage);
                     while (handle.MoveNext())
                     {
-                        if (handle.Current == BeforeApplyDamageSpecialEffectType.DamageMiss)
+                        if (handle.Current == BeforeApplyDamageSpecialEffectType.DamageMiss || handle.Current == BeforeApplyDamageSpecialEffectType.ExemptDamage)
                         {
                             miss = true;
                         }

@@ -79,7 +79,8 @@ public class ChargeBowForBanditArcher : AbsSkill
             GameObject.Destroy(markIconObj);
             markIconObj = null;
 
-            yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.Attack(attackRecord));
+            var enumerator = FightController.Instance.AttackHealManager.Attack(attackRecord);
+            while (enumerator.MoveNext()) yield return null;
         }
     }
 }

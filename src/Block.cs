@@ -96,11 +96,12 @@ public class Block : AbsSkill
                 },
             };
 
-            // Cleared before the yield, so the reflect is not sent again if this round runs a
+            // Cleared before the attack runs, so the reflect is not sent again if this round runs a
             // second time.
             needToBackDamage = false;
 
-            yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.Attack(attackRecord));
+            var enumerator = FightController.Instance.AttackHealManager.Attack(attackRecord);
+            while (enumerator.MoveNext()) yield return null;
         }
     }
 

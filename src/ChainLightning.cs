@@ -38,7 +38,8 @@ public class ChainLightning : AbsSkill
                 },
             };
 
-            yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.Attack(attackRecord));
+            var enumerator = FightController.Instance.AttackHealManager.Attack(attackRecord);
+            while (enumerator.MoveNext()) yield return null;
 
             // The second target is picked after the first hit lands, so the first hit may already
             // have removed that target from the pool.
@@ -63,7 +64,8 @@ public class ChainLightning : AbsSkill
                 },
             };
 
-            yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.Attack(attackRecord));
+            enumerator = FightController.Instance.AttackHealManager.Attack(attackRecord);
+            while (enumerator.MoveNext()) yield return null;
 
 
 

@@ -59,7 +59,8 @@ public class ChainLightningForNecromancer : AbsSkill
             // The stored target takes 180% ATK, then a fresh random enemy takes 100%. For example,
             // ATK 100 deals 180 and then 100.
             AttackRecord attackRecord = AttackRecord.OneCountAttack(SelfEntity, SelectedEntity, AttackType.MAGIC, SelfEntity.tempProperty.ATK * 1.8f);
-            yield return ElementaryAction.Attack(attackRecord);
+            var enumerator = FightController.Instance.AttackHealManager.Attack(attackRecord);
+            while (enumerator.MoveNext()) yield return null;
             AbsEntity nonselected = em.GetRandomEnemyOfBaseOnTaunt(SelfEntity);
             if (nonselected == null)
             {
@@ -67,7 +68,8 @@ public class ChainLightningForNecromancer : AbsSkill
                 yield break;
             }
             attackRecord = AttackRecord.OneCountAttack(SelfEntity, nonselected, AttackType.MAGIC, SelfEntity.tempProperty.ATK * 1f);
-            yield return ElementaryAction.Attack(attackRecord);
+            enumerator = FightController.Instance.AttackHealManager.Attack(attackRecord);
+            while (enumerator.MoveNext()) yield return null;
             // The pending state is cleared only after the second hit lands.
             NeedToReleaseTurn = -1;
             SelectedEntity = null;

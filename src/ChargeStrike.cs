@@ -108,12 +108,10 @@ public class ChargeStrike : AbsSkill
                 AttackType.PHYSICAL,
                 SelfEntity.tempProperty.ATK * 3);
 
-            // This yields a bare ElementaryAction, while the other skills wrap theirs in
-            // ExtendedElementaryAction.
-            yield return ElementaryAction.Attack(attackRecord);
+            var enumerator = FightController.Instance.AttackHealManager.Attack(attackRecord);
+            while (enumerator.MoveNext()) yield return null;
 
-            // Cleared after the yield, so the strike is dropped only once the attack has been
-            // handed off.
+            // Cleared after the attack has run, so the strike is dropped only once it has landed.
             ReleaseToEntity = null;
             NeedToReleaseTurn = -1;
         }

@@ -20,12 +20,12 @@ public static class EntityLoader
     }
     
     /// <summary>
-    /// This branches on the static type T, not the runtime type, so passing a subclass as AbsEntity
-    /// throws.
+    /// This branches on the runtime type of the entity, so an entity passed as AbsEntity is found
+    /// too.
     /// </summary>
     public static EntityType GetEntityType<T>(T entity) where T : AbsEntity
     {
-        if (typeof(T) == typeof(ThreeSkillsSimpleEntity))
+        if (entity.GetType() == typeof(ThreeSkillsSimpleEntity))
         {
             // These names must match PrefabInfos exactly, including the full-width brackets in
             // 基斯（友）.
@@ -38,27 +38,27 @@ public static class EntityLoader
             throw new ArgumentException("未知实体 " + entity.entityName);
         }
 
-        if (typeof(T) == typeof(WolfEntity))
+        if (entity.GetType() == typeof(WolfEntity))
         {
             return EntityType.灰狼;
         }
         
-        if (typeof(T) == typeof(BanditArcherEntity))
+        if (entity.GetType() == typeof(BanditArcherEntity))
         {
             return EntityType.强盗弓箭手;
         }
         
-        if (typeof(T) == typeof(NecromancerEntity))
+        if (entity.GetType() == typeof(NecromancerEntity))
         {
             return EntityType.亡灵魔法师;
         }
         
-        if (typeof(T) == typeof(DragonEntity))
+        if (entity.GetType() == typeof(DragonEntity))
         {
             return EntityType.巨龙;
         }
         
-        if (typeof(T) == typeof(JisEnemyEntity))
+        if (entity.GetType() == typeof(JisEnemyEntity))
         {
             return EntityType.基斯_敌;
         }

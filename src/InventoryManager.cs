@@ -318,8 +318,8 @@ public class InventoryManager : MonoBehaviour
 	private void InitInventory()
 	{
 		packageEquipmentSlots=new List<InventorySlot>();
-		//背包容器初始化
-		foreach (var item in packageEquipmentSlotsParent.GetComponentsInChildren<InventorySlot>()) packageEquipmentSlots.Add(item);
+		//背包容器初始化（背包界面开始时是关闭的，关闭的插槽也要取到）
+		foreach (var item in packageEquipmentSlotsParent.GetComponentsInChildren<InventorySlot>(true)) packageEquipmentSlots.Add(item);
 		//外部存档数据加载
 		var dataManager = WorldDataManager.Instance;
 		//1.加载存档

@@ -8,7 +8,7 @@ public class RockShell : AbsSkill
 {
     public override void Init(AbsEntity entity)
     {
-        Name = "岩炮弹";
+        Name = "魔道具：手炮——岩炮弹";
         SelfEntity = entity;
         ID = SkillLoader.GetSkillID<RockShell>(this);
         Description = "对选中目标造成攻击力250%的魔法攻击";

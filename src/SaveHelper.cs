@@ -32,8 +32,9 @@ public class SaveHelper
     public void LoadGame()
     {
         DeserializeSaveData();
-        // The flag is cleared even when no save file exists, and Data is then left unchanged.
-        WorldDataManager.Instance.NeedToInitFormSaveData = false;
+        // The flag is set so the main scene, entered next, builds its package and story step from
+        // Data; with no save file Data is left unchanged.
+        WorldDataManager.Instance.NeedToInitFormSaveData = true;
     }
 
     private void DeserializeSaveData()

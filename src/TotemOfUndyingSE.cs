@@ -4,23 +4,12 @@ using System.Collections.Generic;
 public class TotemOfUndyingSE : AbsSpecialEffect
 {
     bool used = false;
-    AbsEntity targetEntity = null;
     public override void Init<T>(T entity)
     {
         SelfEntity = entity;
         Name = "不死图腾——特殊效果";
         Description = "受到致命伤害后，免疫此次伤害，并获得无敌，持续至所有敌方回合结束。每场战斗仅触发一次。";
         used = false;
-        targetEntity = null;
-    }
-
-    /// <summary>
-    /// Stores the attacking skill's owner as the entity to check and protect.
-    /// </summary>
-    public override IEnumerator OnBeforeAttack(AttackRecord atk, AbsSkill skill)
-    {
-        targetEntity = skill.SelfEntity;
-        yield break;
     }
 
     public override IEnumerator<BeforeApplyDamageSpecialEffectType> OnBeforeApplyDamage(long damage)
@@ -29,7 +18,7 @@ public class TotemOfUndyingSE : AbsSpecialEffect
             yield break;
         // Damage counts as lethal when it is at least the base property HP. Example: HP 30 and
         // damage 30 triggers.
-        if (damage < (long)targetEntity.property.HP)
+        if (damage < (long)SelfEntity.property.HP)
             yield break;
         //前提：这次伤害致命
         yield return BeforeApplyDamageSpecialEffectType.ExemptDamage;
@@ -38,7 +27,7 @@ public class TotemOfUndyingSE : AbsSpecialEffect
         var buff = new BuffRecord()
         {
             Buff = new InvincibleBuff(FightController.Instance.FightScheduler.CurrentTurn),
-            Target = targetEntity
+            Target = SelfEntity
         };
         FightController.Instance.BuffManager.Attach(buff);
         used = true;

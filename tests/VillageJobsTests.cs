@@ -1,0 +1,204 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The village's jobs, one a test, played through the start as a person plays them.
+/// </summary>
+public class VillageJobsTests : IDisposable
+{
+    private const string Party = "Village/Canvas/Package/Party Panel/";
+    private readonly string saveFolder = Path.Combine(Path.GetTempPath(), "village-" + Guid.NewGuid());
+
+    public VillageJobsTests()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
+        FightPropertyManager.Instance.hasJs = false;
+        Scenes.StartVillage();
+        Run("frames 1");
+    }
+
+    public void Dispose()
+    {
+        FightPropertyManager.Instance.hasJs = false;
+        if (Directory.Exists(saveFolder)) Directory.Delete(saveFolder, true);
+    }
+
+    [Fact]
+    public void PackageOpensAndClosesWithItsKeys()
+    {
+        var package = GameUIManager.Instance.package;
+        int closed = 0;
+        GameEventManager.Instance.closePackageEvent.AddListener(() => closed++);
+
+        Run("key B");
+        Assert.True(package.activeSelf);
+        Assert.False(PlayerInputManager.Instance.combatController.enabled);
+        Run("key B");
+        Assert.False(package.activeSelf);
+        Assert.True(PlayerInputManager.Instance.combatController.enabled);
+        Run("key B");
+        Run("key Escape");
+        Assert.False(package.activeSelf);
+        Assert.Equal(2, closed);
+
+        InventoryManager.Instance.packageCanOpen = false;
+        Run("key B");
+        Assert.False(package.activeSelf);
+    }
+
+    [Fact]
+    public void ItemsAreAddedFoundAndReduced()
+    {
+        var inventory = InventoryManager.Instance;
+        var ore = Item(5001);
+
+        Assert.True(inventory.AddItem(ore));
+
+        // Slot 0 holds the initial package's skill book.
+        Assert.Equal(5001, inventory.GetPackageItemDataList()[1].itemID);
+        Assert.Equal("获得 铁矿 ×1", TextOf("Village/Canvas/Message Tip/Text"));
+        Assert.True(inventory.HasItem(5001));
+        Assert.True(inventory.HasItems(ore, 1));
+        Assert.False(inventory.HasItems(5001, 2));
+        Assert.Single(inventory.FindItemsInPackage(ore));
+        Assert.False(inventory.ReduceItems(5001, 2));
+        Assert.True(inventory.ReduceItems(5001, 1));
+        Assert.False(inventory.HasItem(5001));
+        Assert.Equal(-1, inventory.GetPackageItemDataList()[1].itemID);
+    }
+
+    [Fact]
+    public void ItemDetailsFollowThePointer()
+    {
+        var panel = Host.Find("Village/Canvas/Item Details/Equipment Panel");
+        InventoryManager.Instance.AddItem(Item(1005));
+        Run("key B");
+
+        Run("hover Village/Canvas/Package/Slots/Slot[1]/Inventory Item(Clone)");
+        Assert.True(panel.activeSelf);
+        Assert.Equal("魔晶石", TextOf("Village/Canvas/Item Details/Equipment Panel/Name"));
+        Assert.Equal("攻击力 +20%\n适配职业：法师\n物品描述：魔法攻击伤害增加20%\n", TextOf("Village/Canvas/Item Details/Equipment Panel/Attributes"));
+        Run("hover " + Party + "Weapon Slot/Inventory Item(Clone)");
+        Assert.StartsWith("攻击力 +20\n", TextOf("Village/Canvas/Item Details/Equipment Panel/Attributes"));
+        Run("key B");
+        Assert.False(panel.activeSelf);
+
+        Run("key B");
+        Run("hover Village/Canvas/Package/Slots/Slot[1]/Inventory Item(Clone)");
+        InventoryManager.Instance.ReduceItems(1005, 1);
+        Assert.False(panel.activeSelf);
+    }
+
+    [Fact]
+    public void PartyPanelShowsEachMemberAsWorn()
+    {
+        FightPropertyManager.Instance.hasJs = true;
+        Run("key B");
+        Assert.Equal(new[] { "菲利斯", "战士", "210", "1050", "70" }, Stats());
+        Assert.Equal("大剑", Host.Find(Party + "Weapon Slot/Inventory Item(Clone)").GetComponent<InventoryItem>().item.itemName);
+
+        Run("click " + Party + "Right Button");
+        Assert.Equal(new[] { "安娜", "法师", "220", "800", "50" }, Stats());
+        Run("click " + Party + "Right Button");
+        Assert.Equal(new[] { "基斯", "辅助", "110", "650", "45" }, Stats());
+        Assert.Equal("毛皮铠甲", Host.Find(Party + "Armor Slot/Inventory Item(Clone)").GetComponent<InventoryItem>().item.itemName);
+        Run("click " + Party + "Character Info Button");
+        Assert.False(Host.Find(Party + "Attributes").activeSelf);
+        Assert.Equal("曾与众人为敌，如今同行的辅助。", TextOf(Party + "Character Info/Text"));
+        Run("click " + Party + "Attributes Button");
+        Assert.True(Host.Find(Party + "Attributes").activeSelf);
+
+        Run("click " + Party + "Distrust Button");
+        Run("click " + Party + "Right Button");
+        Run("click " + Party + "Right Button");
+        Assert.False(FightPropertyManager.Instance.hasJs);
+        Assert.Equal("安娜", TextOf(Party + "Name"));
+        Run("click " + Party + "Left Button");
+        Assert.Equal("菲利斯", TextOf(Party + "Name"));
+    }
+
+    [Fact]
+    public void LoadBringsBackWhatWasSaved()
+    {
+        InventoryManager.Instance.AddItem(Item(5002));
+        WorldDataManager.Instance.Data.playerSaveData.flsEquipments.weaponID = 3001;
+        Run("send Village DriveProcess");
+        Run("save");
+        Assert.True(File.Exists(Path.Combine(saveFolder, "ArthurGameData.dat")));
+
+        Scenes.StartVillage();
+        Run("load");
+        Run("key B");
+
+        Assert.Equal(5002, InventoryManager.Instance.GetPackageItemDataList()[1].itemID);
+        Assert.Equal("230", TextOf(Party + "Attributes/Strength"));
+        Assert.Equal(1, MainSceneStory.Instance.storyProcess);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void FightReturnsToTheVillageAsItWasLeft()
+    {
+        InventoryManager.Instance.AddItem(Item(5003));
+        FightPropertyManager.Instance.hasJs = true;
+        Run("send Village DriveProcess");
+        var output = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            Run("fight FightConfigs/Wolves");
+            Assert.Equal("FightScene", Host.ActiveScene);
+            Assert.Null(Host.Find("Village"));
+            Run("down Fight/Canvas/Pre Play Panel/Entity List/Content/Entity Item(Clone)[0]");
+            Run("hover 0 -2");
+            Run("up");
+            Run("click Fight/Canvas/Pre Play Panel/Start Button");
+            Run("frames 70");
+            Run("click Fight/Canvas/Fight HUD Panel/Exit Button");
+            Run("frames 2");
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+
+        Assert.Contains("战斗结果: -1", output.ToString());
+        Assert.Equal("MainScene", Host.ActiveScene);
+        Assert.Equal(5003, InventoryManager.Instance.GetPackageItemDataList()[1].itemID);
+        Assert.Equal(1, MainSceneStory.Instance.storyProcess);
+        Assert.True(FightPropertyManager.Instance.hasJs);
+        Assert.True(InventoryManager.Instance.packageCanOpen);
+        Assert.True(PlayerInputManager.Instance.combatController.enabled);
+        Assert.False(Commands.Finished);
+    }
+
+    [Fact]
+    public void StoryPlaysAndReturns()
+    {
+        Run("story");
+        Assert.NotNull(Host.Find("Fight/Canvas/Story Panel"));
+        for (int i = 0; i < 10 && !Host.Find("Fight/Canvas/Story Panel/Stop Button").activeSelf; i++) Run("click Fight/Canvas/Story Panel");
+        Run("click Fight/Canvas/Story Panel/Stop Button");
+        Run("frames 2");
+
+        Assert.Equal("MainScene", Host.ActiveScene);
+        Assert.Equal(2005, InventoryManager.Instance.GetPackageItemDataList()[0].itemID);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    private static void Run(string line) => Assert.Null(Commands.Run(line));
+
+    private static EquipmentItem Item(int id) => WorldDataManager.Instance.itemConfig.FindItemByID(id);
+
+    private static string TextOf(string path) => Host.Find(path).GetComponent<Text>().text;
+
+    private static string[] Stats() => new[]
+    {
+        TextOf(Party + "Name"), TextOf(Party + "Career"), TextOf(Party + "Attributes/Strength"),
+        TextOf(Party + "Attributes/Max Health"), TextOf(Party + "Attributes/Physical Defence")
+    };
+}
