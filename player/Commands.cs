@@ -140,7 +140,8 @@ public static class Commands
     private static bool PointCell(string[] words)
     {
         var grid = Object.FindObjectOfType<HexGrid>();
-        var cell = grid != null ? grid.GetCell(new HexCoordinates(int.Parse(words[1]), int.Parse(words[2]))) : null;
+        var coordinates = new HexCoordinates(int.Parse(words[1]), int.Parse(words[2]));
+        var cell = grid != null ? grid.Cells.FirstOrDefault(c => c.coordinates.Equals(coordinates)) : null;
         if (cell == null) return false;
         Host.PointerTarget = null;
         Host.SetMousePosition(Camera.main.WorldToScreenPoint(cell.transform.position));
