@@ -36,6 +36,7 @@ public class FightHelper
         FightDataManager.Instance.FightEndEvent.AddListener((res) =>
         {
             SceneLoader.instance.LoadScene("MainScene", true);
+            WorldDataManager.Instance.StorySettingEnded = true;
         });
         SceneLoader.instance.LoadScene("FightScene", true);
     }

@@ -28,6 +28,7 @@ public class GameUIManager : MonoBehaviour
     [Header("提示")]
     public MessageTip messageTip;
     public TaskTip mainTaskTip;
+    public DialogPanel dialogPanel;
 
     [Header("目的地标记")]
     public DestinationMark destinationMark;

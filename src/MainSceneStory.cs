@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -108,7 +109,7 @@ public class MainSceneStory : MonoBehaviour
 
     private readonly StoryListener storyListener = new StoryListener();
 
-    private void Start()
+    private IEnumerator Start()
     {
         // Back from a fight the step saved before it is taken up again; its side progress is not
         // saved and starts over.
@@ -117,6 +118,13 @@ public class MainSceneStory : MonoBehaviour
             storyProcess = WorldDataManager.Instance.Data.gameProcessSaveData.storyProcess;
         }
         HookProcess();
+        if (WorldDataManager.Instance.StorySettingEnded)
+        {
+            WorldDataManager.Instance.StorySettingEnded = false;
+            // 等一帧，背包等其他部分先完成初始化
+            yield return null;
+            GameEventManager.Instance.storySettingEndEvent.Invoke();
+        }
     }
 
     public void DriveProcess()

@@ -1,12 +1,14 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 /// <summary>
-/// An NPC that talks: special dialogs queued by the story come first, one per talk; with none
-/// queued it says its common dialog.
+/// An NPC that talks when clicked: special dialogs queued by the story come first, one per talk;
+/// with none queued it says its common dialog.
 /// </summary>
-public class NPC : MonoBehaviour
+public class NPC : MonoBehaviour, IPointerClickHandler
 {
+    [SerializeField] private string npcName;
     [SerializeField] private DialogConfig commonDialog;
 
     private readonly Queue<DialogConfig> specialDialogs = new Queue<DialogConfig>();
@@ -25,16 +27,21 @@ public class NPC : MonoBehaviour
     }
 
     /// <summary>
-    /// Says the next dialog line by line, then raises dialogConfigEndEvent with it. The dialog ends
-    /// within this call, so a listener attached before Interact catches its end.
+    /// Opens the next dialog in the dialog panel; the panel raises dialogConfigEndEvent when it
+    /// ends.
     /// </summary>
     public void Interact()
     {
         DialogConfig dialog = specialDialogs.Count > 0 ? specialDialogs.Dequeue() : commonDialog;
-        foreach (string content in dialog.contents)
+        GameUIManager.Instance.dialogPanel.ShowDialog(npcName, dialog);
+    }
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        // 对话面板打开时挡住场景中的点击
+        if (!GameUIManager.Instance.dialogPanel.IsShowing)
         {
-            Debug.Log(name + "：" + content);
+            Interact();
         }
-        GameEventManager.Instance.dialogConfigEndEvent.Invoke(dialog);
     }
 }

@@ -45,6 +45,12 @@ public class WorldDataManager : MonoBehaviour
     /// </summary>
     public bool NeedToInitFormSaveData { get; set; }
 
+    /// <summary>
+    /// Set when the opening story setting has been shown; the main scene raises
+    /// storySettingEndEvent once it has started.
+    /// </summary>
+    public bool StorySettingEnded { get; set; }
+
     private void Awake()
     {
         // A second copy created by a scene load destroys itself so the first, and its data,
