@@ -70,7 +70,7 @@ public static class Commands
                 Host.Step();
                 return null;
             case "axis":
-                Host.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
+                Host.SetAxis(string.Join(" ", words[1..^1]), Number(words[^1]));
                 Host.Step();
                 return null;
             case "move":

@@ -9,8 +9,13 @@ public static class Scenes
     {
         Host.RegisterScene("FightScene", () => Build("Scenes/Fight/Main Camera", "Scenes/Fight/EventSystem", "Scenes/Fight/Fight", "Scenes/Fight/HexGrid"));
         // The data managers and the scene loader come first: the village's Awakes reach them, and on a later load their copies destroy themselves.
-        Host.RegisterScene("MainScene", () => Build("Scenes/Village/WorldDataManager", "Scenes/Village/FightDataManager", "Scenes/Village/SceneLoader",
-            "Scenes/Village/Main Camera", "Scenes/Village/EventSystem", "Scenes/Village/Village"));
+        Host.RegisterScene("MainScene", () =>
+        {
+            Build("Scenes/Village/WorldDataManager", "Scenes/Village/FightDataManager", "Scenes/Village/SceneLoader",
+                "Scenes/Village/Main Camera", "Scenes/Village/EventSystem", "Scenes/Village/Village", "Scenes/Village/World");
+            // A reference across the scene's prefabs, which their files cannot hold: the camera follows the player.
+            Object.FindObjectOfType<CameraFollow>().target = GameObject.FindGameObjectWithTag("Player").transform;
+        });
     }
 
     private static void Build(params string[] prefabs)

@@ -12,8 +12,8 @@ namespace UnityEngine.UI
         {
         }
 
-        // Listeners are added at run time and are not copied by Instantiate, as in Unity.
-        private readonly ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        // Listeners added at run time are not copied by Instantiate, as in Unity; the calls set in the inspector are.
+        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
         public ButtonClickedEvent onClick => m_OnClick;
 

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Animator: parameters in dictionaries and a current state; no controller graph, so the state changes only by Play.
+// Stand-in for UnityEngine.Animator: parameters in dictionaries and a current state; the controller graph is only a list of trigger transitions, so the state changes by Play or by such a trigger.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,6 +12,18 @@ namespace UnityEngine
         public string defaultState = "Idle";
 
         public float speed = 1f;
+
+        /// <summary>
+        /// The controller's transitions: setting the trigger enters the state, from any state.
+        /// </summary>
+        public List<Transition> transitions = new List<Transition>();
+
+        [Serializable]
+        public class Transition
+        {
+            public string trigger;
+            public string state;
+        }
 
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
@@ -26,9 +39,18 @@ namespace UnityEngine
         public float GetFloat(string name) => floats.TryGetValue(name, out var value) ? value : 0f;
 
         /// <summary>
-        /// A trigger is a bool that stays set until ResetTrigger; no transition consumes it.
+        /// A trigger is a bool that stays set until ResetTrigger or until a transition of it consumes it.
         /// </summary>
-        public void SetTrigger(string name) => bools[name] = true;
+        public void SetTrigger(string name)
+        {
+            bools[name] = true;
+            Transition transition = transitions.Find(t => t.trigger == name);
+            if (transition != null)
+            {
+                bools[name] = false;
+                Play(transition.state);
+            }
+        }
 
         public void ResetTrigger(string name) => bools[name] = false;
 
