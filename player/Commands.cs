@@ -24,20 +24,13 @@ public static class Commands
                 Host.Run(int.Parse(rest));
                 return null;
             case "click":
-            {
-                var target = Host.Find(rest);
-                if (target == null) return "no object " + rest;
-                Point(target);
-                Press();
-                Release();
-                return null;
-            }
             case "down":
             {
                 var target = Host.Find(rest);
                 if (target == null) return "no object " + rest;
                 Point(target);
                 Press();
+                if (words[0] == "click") Release();
                 return null;
             }
             case "up":

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -8,24 +6,8 @@ using Xunit;
 /// <summary>
 /// The village's story, played through the start: clicking NPCs, choosing options, picking up items.
 /// </summary>
-public class StoryTests : IDisposable
+public class StoryTests : VillagePlay
 {
-    private readonly string saveFolder = Path.Combine(Path.GetTempPath(), "story-" + Guid.NewGuid());
-
-    public StoryTests()
-    {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
-        FightPropertyManager.Instance.hasJs = false;
-        Scenes.StartVillage();
-        Run("frames 1");
-    }
-
-    public void Dispose()
-    {
-        FightPropertyManager.Instance.hasJs = false;
-        if (Directory.Exists(saveFolder)) Directory.Delete(saveFolder, true);
-    }
-
     [Fact]
     public void StoryIsPlayedFromTheOpeningToTheEnd()
     {
@@ -217,11 +199,6 @@ public class StoryTests : IDisposable
     }
 
     private static GameObject Panel => Host.Find("Village/Canvas/Dialog Panel");
-
-    private static void Run(params string[] lines)
-    {
-        foreach (var line in lines) Assert.Null(Commands.Run(line));
-    }
 
     /// <summary>The opening story in the fight scene, clicked through to its stop button, then back in the village.</summary>
     private static void OpeningStory()

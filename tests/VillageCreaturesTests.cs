@@ -8,14 +8,8 @@ using Xunit;
 /// <summary>
 /// The village's creatures and small behaviours, each driven through the start as the game drives it.
 /// </summary>
-public class VillageCreaturesTests
+public class VillageCreaturesTests : VillagePlay
 {
-    public VillageCreaturesTests()
-    {
-        Scenes.StartVillage();
-        Run("frames 1");
-    }
-
     [Fact]
     public void HareWandersBetweenItsIdlePoints()
     {
@@ -139,5 +133,4 @@ public class VillageCreaturesTests
 
     private static string Music() => string.Join(",", Host.Find("Village").GetComponentsInChildren<AudioSource>().Select(a => a.name));
 
-    private static void Run(string line) => Assert.Null(Commands.Run(line));
 }

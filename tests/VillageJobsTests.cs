@@ -7,24 +7,9 @@ using Xunit;
 /// <summary>
 /// The village's jobs, one a test, played through the start as a person plays them.
 /// </summary>
-public class VillageJobsTests : IDisposable
+public class VillageJobsTests : VillagePlay
 {
     private const string Party = "Village/Canvas/Package/Party Panel/";
-    private readonly string saveFolder = Path.Combine(Path.GetTempPath(), "village-" + Guid.NewGuid());
-
-    public VillageJobsTests()
-    {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
-        FightPropertyManager.Instance.hasJs = false;
-        Scenes.StartVillage();
-        Run("frames 1");
-    }
-
-    public void Dispose()
-    {
-        FightPropertyManager.Instance.hasJs = false;
-        if (Directory.Exists(saveFolder)) Directory.Delete(saveFolder, true);
-    }
 
     [Fact]
     public void PackageOpensAndClosesWithItsKeys()
@@ -189,8 +174,6 @@ public class VillageJobsTests : IDisposable
         Assert.Equal(2005, InventoryManager.Instance.GetPackageItemDataList()[0].itemID);
         Assert.Empty(Host.Exceptions);
     }
-
-    private static void Run(string line) => Assert.Null(Commands.Run(line));
 
     private static EquipmentItem Item(int id) => WorldDataManager.Instance.itemConfig.FindItemByID(id);
 

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,22 +6,8 @@ using Xunit;
 /// <summary>
 /// The rules the village's jobs rest on, in the village as the start builds it.
 /// </summary>
-public class VillageRulesTests : IDisposable
+public class VillageRulesTests : VillagePlay
 {
-    private readonly string saveFolder = Path.Combine(Path.GetTempPath(), "village-" + Guid.NewGuid());
-
-    public VillageRulesTests()
-    {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
-        Scenes.StartVillage();
-        Commands.Run("frames 1");
-    }
-
-    public void Dispose()
-    {
-        if (Directory.Exists(saveFolder)) Directory.Delete(saveFolder, true);
-    }
-
     /// <summary>
     /// Weapon, armour, accessory, then skill books: a percent bonus scales what the items before it
     /// added. 菲利斯: strength (190 + 40) × 1.2 = 276, defence (60 + 40) × 1.1 = 110; 安娜: strength
