@@ -61,6 +61,7 @@ public class ThreeSkillsSimpleEntity : AbsEntity
         }
         
         AbsSkill selectedSkill;
+        bool refilled;
         // The loop asks again until a skill is both ready and not cancelled during targeting. A
         // cancel goes back to skill selection.
         while (true)
@@ -113,10 +114,17 @@ public class ThreeSkillsSimpleEntity : AbsEntity
             hud.ChangeState(FightHUDPanel.HUDPanelState.TargetSelect);
             CurrentSelectedSkill = selectedSkill;
             var cancelled = false;
+            refilled = false;
             var enumerator = EntityHelper.SkillAct(selectedSkill, () =>
             {
                 cancelled = true;
                 Debug.Log("取消技能");
+            }, atk =>
+            {
+                // Refilled at its first hit, before the effects after that hit, so a cooldown
+                // reduction they make is not lost at 0.
+                if (!refilled) selectedSkill.RefillCD();
+                refilled = true;
             });
             
             while (enumerator.MoveNext()) yield return null;
@@ -126,11 +134,13 @@ public class ThreeSkillsSimpleEntity : AbsEntity
         }
         
         // These lines run only after a skill completes without being cancelled; that skill's
-        // cooldown is refilled after the tick.
+        // cooldown is refilled after the tick, one turn less if an effect lowered it during the act.
+        var reduced = refilled && selectedSkill.CD < selectedSkill.MaxCD;
         NormalSkill.DecreaseCD();
         FirstSkill.DecreaseCD();
         SecondSkill.DecreaseCD();
         selectedSkill.RefillCD();
+        if (reduced) selectedSkill.DecreaseCD();
         CurrentSelectedSkill = null;
     }
 }

@@ -121,6 +121,36 @@ public class FightRulesTests : FightTest
     }
 
     [Fact]
+    public void TheRobeAndHandGunBringACastSkillBackOneTurnSooner()
+    {
+        Begin("Party", new[] { "安娜" }, () =>
+        {
+            foreach (var e in Fight.EntityManager) e.property.HP = e.property.MAX_HP = 1000000;
+        });
+        var anna = Unit("安娜");
+        var ice = anna.FirstSkill;                                      // 寒冰冲击: one hit, full cooldown 2
+        var shown = new List<string>();
+        for (int turn = 0; turn < 20 && !shown.Contains("CD: " + (ice.MaxCD - 1)); turn++)
+        {
+            var target = Enemies.First(e => e.IsAlive);
+            bool cast = ice.IsAvailable();
+            if (cast)
+            {
+                Click("Skills/First Skill Button");
+                Cell(target.position);
+                Click("Skill Confirm Buttons/Confirm Button");
+            }
+            else Hit(target);
+            NextTurn();
+            Assert.True(RunUntil(() => TurnOf(anna)));
+            Do("frames 1");
+            if (cast) shown.Add(Text(Hud + "Skills/First Skill Button/CDText"));
+        }
+        Assert.Contains("CD: " + (ice.MaxCD - 1), shown);               // 法袍 20%, 手炮 50% a hit
+        Assert.All(shown, cd => Assert.True(cd == "CD: " + ice.MaxCD || cd == "CD: " + (ice.MaxCD - 1), cd));
+    }
+
+    [Fact]
     public void TurnsAlternatePartyThenEnemiesInListOrderSkippingTheFallen()
     {
         Begin("Wolves", new[] { "菲利斯", "安娜" }, () =>
