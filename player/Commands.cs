@@ -25,12 +25,14 @@ public static class Commands
                 return null;
             case "click":
             case "down":
+            case "rclick":
             {
                 var target = Host.Find(rest);
                 if (target == null) return "no object " + rest;
                 Point(target);
-                Press();
-                if (words[0] == "click") Release();
+                int button = words[0] == "rclick" ? 1 : 0;
+                Press(button);
+                if (words[0] != "down") Release(button);
                 return null;
             }
             case "up":
@@ -141,15 +143,15 @@ public static class Commands
         return true;
     }
 
-    private static void Press()
+    private static void Press(int button = 0)
     {
-        Host.MouseDown(0);
+        Host.MouseDown(button);
         Host.Step();
     }
 
-    private static void Release()
+    private static void Release(int button = 0)
     {
-        Host.MouseUp(0);
+        Host.MouseUp(button);
         Host.Step();
     }
 

@@ -378,6 +378,46 @@ public class InventoryManager : MonoBehaviour
 
 	#endregion
 
+	#region 物品穿戴
+
+	/// <summary>
+	///     '右键'使用：an item in the package that fits the member shown in the party panel is worn, and
+	///     the item worn there before takes its slot. Task items fit no career, so they stay too.
+	/// </summary>
+	public void UseItem(InventoryItem invItem)
+	{
+		var slot = invItem.inventorySlot;
+		if (!packageEquipmentSlots.Contains(slot) || !invItem.item.Fit(CurrentPlayerProperty)) return;
+		int wornBefore = packageDisplayer.Wear(invItem.item);
+		DestroyInventoryItem(invItem);
+		InstantiateInventoryItem(WorldDataManager.Instance.itemConfig.FindItemByID(wornBefore), slot);
+	}
+
+	/// <summary>
+	///     Let go over another package slot, a dragged item trades places with the item there; over a
+	///     gear slot of its type it is worn as by a right click; anywhere else it goes back.
+	/// </summary>
+	public void DropItem(InventoryItem invItem, InventorySlot slot)
+	{
+		var from = invItem.inventorySlot;
+		if (packageEquipmentSlots.Contains(from) && packageEquipmentSlots.Contains(slot))
+		{
+			var other = slot.inventoryItem;
+			from.inventoryItem = other;
+			if (other != null)
+			{
+				other.Init(other.item, from);
+				other.DraggingItemReset();
+			}
+			invItem.Init(invItem.item, slot);
+			slot.inventoryItem = invItem;
+		}
+		invItem.DraggingItemReset();
+		if (packageDisplayer.IsGearSlotFor(slot, invItem.item)) UseItem(invItem);
+	}
+
+	#endregion
+
 	#region 背包数据重置
 
 	private void InventoryReset()

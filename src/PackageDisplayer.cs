@@ -231,6 +231,54 @@ public class PackageDisplayer : MonoBehaviour
         manager.InstantiateInventoryItem(WorldDataManager.Instance.itemConfig.FindItemByID(InventoryManager.Instance.CurrentPlayerProperty.skillBookID2), packageSkillBookSlot2);
     }
  
+    /// <summary>
+    /// 穿戴：the shown member wears the item in the place of its type, a skill book in the first free
+    /// of the two, else the first; the gear slots and stats show it at once. Returns the id of the
+    /// item worn there before.
+    /// </summary>
+    public int Wear(Item item)
+    {
+        var save = WorldDataManager.Instance.Data.playerSaveData;
+        var equipments = characterNameList[i] switch
+        {
+            "Fls" => save.flsEquipments,
+            "Js" => save.JsEquipments,
+            "Anna" => save.AnnaEquipments,
+            _ => throw new ArgumentOutOfRangeException()
+        };
+        int wornBefore = item.itemType switch
+        {
+            ItemType.Weapon => Swap(ref equipments.weaponID),
+            ItemType.Armor => Swap(ref equipments.armorID),
+            ItemType.Accessory => Swap(ref equipments.accessoryID),
+            _ when packageSkillBookSlot1.inventoryItem != null && packageSkillBookSlot2.inventoryItem == null => Swap(ref equipments.skillBookID2),
+            _ => Swap(ref equipments.skillBookID1)
+        };
+        ShowCharacter(characterNameList[i]);
+        UpdateEquipedEquipments();
+        UpdateAttributesText();
+        return wornBefore;
+
+        int Swap(ref int place)
+        {
+            int before = place;
+            place = item.itemID;
+            return before;
+        }
+    }
+ 
+    /// <summary>
+    /// Whether the slot is one of the gear slots that items of this item's type are worn in.
+    /// </summary>
+    public bool IsGearSlotFor(InventorySlot slot, Item item) => item.itemType switch
+    {
+        ItemType.Weapon => slot == packageWeaponSlot,
+        ItemType.Armor => slot == packageArmorSlot,
+        ItemType.Accessory => slot == packageAccessorySlot,
+        ItemType.SkillBook => slot == packageSkillBookSlot1 || slot == packageSkillBookSlot2,
+        _ => false
+    };
+ 
     private string GetCharacterName(string _name)
     {
         if (_name.Equals("Fls"))

@@ -106,6 +106,37 @@ public class VillageJobsTests : VillagePlay
     }
 
     [Fact]
+    public void ItemsAreWornByRightClickOrDragAndTradePlaces()
+    {
+        var inventory = InventoryManager.Instance;
+        inventory.AddItem(Item(3001));
+        Run("key B");
+        Run("rclick " + Slot(0));                                       // 闪电链 fits no soldier: 菲利斯 refuses it
+        Run("rclick " + Slot(1));                                       // 骑士大剑 is worn, 大剑 takes its slot
+        Assert.Equal(new[] { 2005, 3002, -1, -1 }, Ids());
+        Assert.Equal("骑士大剑", Worn("Weapon Slot"));
+        Assert.Equal("230", TextOf(Party + "Attributes/Strength"));
+
+        Run("down " + Slot(1), "hover Village/Canvas/Package/Slots/Slot[3]", "up");
+        Run("down " + Slot(3), "hover " + Slot(0), "up");               // onto 闪电链: the two trade places
+        Run("down " + Slot(0), "hover " + Party + "Name", "up");         // let go over nothing: back
+        Run("down " + Slot(3), "key B", "up", "key B");                 // the package closed: back
+        Assert.Equal(new[] { 3002, -1, -1, 2005 }, Ids());
+        Assert.Empty(GameUIManager.Instance.draggingItemParent);
+        Run("down " + Slot(0), "hover " + Party + "Weapon Slot", "up");  // onto the weapon slot: worn again
+        Assert.Equal(new[] { 3001, -1, -1, 2005 }, Ids());
+        Assert.Equal("大剑", Worn("Weapon Slot"));
+        Assert.Equal("210", TextOf(Party + "Attributes/Strength"));
+
+        inventory.AddItem(Item(2003));
+        inventory.AddItem(Item(2004));
+        Run("click " + Party + "Right Button");
+        foreach (var slot in new[] { 3, 1, 2 }) Run("rclick " + Slot(slot)); // the two free places first, then the first again
+        Assert.Equal(new[] { 3001, -1, 2005, -1 }, Ids());
+        Assert.Equal(new[] { "火焰溅射", "寒冰冲击" }, new[] { Worn("Skill Book Slot 1"), Worn("Skill Book Slot 2") });
+    }
+
+    [Fact]
     public void LoadBringsBackWhatWasSaved()
     {
         InventoryManager.Instance.AddItem(Item(5002));
@@ -174,6 +205,12 @@ public class VillageJobsTests : VillagePlay
         Assert.Equal(2005, InventoryManager.Instance.GetPackageItemDataList()[0].itemID);
         Assert.Empty(Host.Exceptions);
     }
+
+    private static string Slot(int i) => $"Village/Canvas/Package/Slots/Slot[{i}]/Inventory Item(Clone)";
+
+    private static int[] Ids() => InventoryManager.Instance.GetPackageItemDataList().GetRange(0, 4).ConvertAll(d => d.itemID).ToArray();
+
+    private static string Worn(string slot) => Host.Find(Party + slot + "/Inventory Item(Clone)").GetComponent<InventoryItem>().item.itemName;
 
     private static EquipmentItem Item(int id) => WorldDataManager.Instance.itemConfig.FindItemByID(id);
 

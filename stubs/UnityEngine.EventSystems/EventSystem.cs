@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems.EventSystem with its input module: each frame it sends pointer enter, exit, down, up and click events for Host.PointerTarget and the left mouse button.
+// Stand-in for UnityEngine.EventSystems.EventSystem with its input module: each frame it sends pointer enter, exit, down, up and click events for Host.PointerTarget and the left and right mouse buttons.
 using System;
 using System.Collections.Generic;
 
@@ -9,7 +9,7 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get; private set; }
 
         private GameObject hovered;
-        private GameObject pressed;
+        private readonly GameObject[] pressed = new GameObject[2];
 
         private void OnEnable()
         {
@@ -51,27 +51,32 @@ namespace UnityEngine.EventSystems
                 MovePointer(target, eventData);
             }
 
-            if (Input.GetMouseButtonDown(0))
+            // The left and the right button each press, release and click on their own.
+            for (int button = 0; button < pressed.Length; button++)
             {
-                pressed = Execute<IPointerDownHandler>(GetEventHandler<IPointerDownHandler>(target),
-                    handler => handler.OnPointerDown(eventData));
-                if (pressed == null)
+                eventData.button = (PointerEventData.InputButton)button;
+                if (Input.GetMouseButtonDown(button))
                 {
-                    pressed = GetEventHandler<IPointerClickHandler>(target);
+                    pressed[button] = Execute<IPointerDownHandler>(GetEventHandler<IPointerDownHandler>(target),
+                        handler => handler.OnPointerDown(eventData));
+                    if (pressed[button] == null)
+                    {
+                        pressed[button] = GetEventHandler<IPointerClickHandler>(target);
+                    }
                 }
-            }
 
-            if (Input.GetMouseButtonUp(0))
-            {
-                Execute<IPointerUpHandler>(GetEventHandler<IPointerUpHandler>(pressed),
-                    handler => handler.OnPointerUp(eventData));
-                // A click needs the release over the pressed object or one of its children.
-                GameObject clickHandler = GetEventHandler<IPointerClickHandler>(target);
-                if (pressed != null && clickHandler == pressed)
+                if (Input.GetMouseButtonUp(button))
                 {
-                    Execute<IPointerClickHandler>(clickHandler, handler => handler.OnPointerClick(eventData));
+                    Execute<IPointerUpHandler>(GetEventHandler<IPointerUpHandler>(pressed[button]),
+                        handler => handler.OnPointerUp(eventData));
+                    // A click needs the release over the pressed object or one of its children.
+                    GameObject clickHandler = GetEventHandler<IPointerClickHandler>(target);
+                    if (pressed[button] != null && clickHandler == pressed[button])
+                    {
+                        Execute<IPointerClickHandler>(clickHandler, handler => handler.OnPointerClick(eventData));
+                    }
+                    pressed[button] = null;
                 }
-                pressed = null;
             }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Button: runs its onClick listeners when the EventSystem sends it a click.
+// Stand-in for UnityEngine.UI.Button: runs its onClick listeners when the EventSystem sends it a left click.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -19,7 +19,7 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (!isActiveAndEnabled || !interactable)
+            if (eventData.button != PointerEventData.InputButton.Left || !isActiveAndEnabled || !interactable)
             {
                 return;
             }
