@@ -44,7 +44,13 @@ public static class Commands
                 Release();
                 return null;
             case "hover":
-                if (words.Length == 3 && int.TryParse(words[1], out _))
+                if (words.Length == 1)
+                {
+                    // Over empty screen space: no object and no cell under the pointer.
+                    Host.PointerTarget = null;
+                    Host.SetMousePosition(new Vector3(-100000f, -100000f, 0f));
+                }
+                else if (words.Length == 3 && int.TryParse(words[1], out _))
                 {
                     if (!PointCell(words)) return "no cell " + rest;
                 }
@@ -83,8 +89,16 @@ public static class Commands
                 var args = words.Skip(3).Cast<object>().ToArray();
                 var component = target.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetMethods().Any(m => m.Name == words[2] && m.GetParameters().Length == args.Length));
                 if (component == null) return "no method " + words[2] + " on " + words[1];
-                Host.Call(component, words[2], args);
+                var result = Host.Call(component, words[2], args);
+                if (result != null) Console.WriteLine(words[2] + ": " + result);
                 Host.Step();
+                return null;
+            }
+            case "show":
+            {
+                var target = Host.Find(rest);
+                if (target == null) return "no object " + rest;
+                Show(target);
                 return null;
             }
             case "ui":
@@ -153,6 +167,18 @@ public static class Commands
     {
         Host.MouseUp(button);
         Host.Step();
+    }
+
+    /// <summary>Prints what the screen shows of an object: where it stands and how it is turned, its active children, its animation and its texture's scroll.</summary>
+    private static void Show(GameObject target)
+    {
+        var transform = target.transform;
+        Console.WriteLine($"{Host.PathOf(target)}: {(target.activeInHierarchy ? "active" : "inactive")}, position {transform.position}, rotation {transform.eulerAngles}");
+        Console.WriteLine("  children: " + string.Join(", ", transform.Cast<Transform>().Where(child => child.gameObject.activeSelf).Select(child => child.name)));
+        var animator = target.GetComponent<Animator>();
+        if (animator != null) Console.WriteLine("  animator: " + animator.Describe());
+        var renderer = target.GetComponent<Renderer>();
+        if (renderer != null && renderer.material != null) Console.WriteLine("  _MainTex offset: " + renderer.material.GetTextureOffset("_MainTex"));
     }
 
     /// <summary>Prints every active text and button with its path, as a person would read the screen.</summary>

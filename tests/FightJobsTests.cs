@@ -19,9 +19,7 @@ public class FightJobsTests : FightTest
         var cell = FreeCells()[0];
         Place("菲利斯", cell);
         Assert.Equal(cell, phyllis.position);
-        Do("down " + Item("菲利斯"), $"hover {cell.X} {cell.Z}");
-        PointOffGrid();
-        Do("up");
+        Do("down " + Item("菲利斯"), $"hover {cell.X} {cell.Z}", "hover", "up");
         Assert.Equal(HexCoordinates.None, phyllis.position); // let go off the grid: back in the list
         Assert.False(Host.Find(Item("菲利斯")).GetComponent<EntityItem>().Placed);
         Place("菲利斯", cell);

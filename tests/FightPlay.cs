@@ -48,14 +48,6 @@ public static class FightPlay
 
     public static void Tap(string path) => Do("click " + path);
 
-    /// <summary>The pointer leaves the grid for empty screen space, which the start's commands cannot name.</summary>
-    public static void PointOffGrid()
-    {
-        Host.PointerTarget = null;
-        Host.SetMousePosition(new Vector3(1000f, 1000f, 0f));
-        Host.Step();
-    }
-
     public static AbsEntity Unit(string name) => Fight.EntityManager.First(e => e.entityName == name);
 
     /// <summary>The party unit's item in the list of the placing panel.</summary>

@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.Animator: parameters in dictionaries and a current state; the controller graph is only a list of trigger transitions, so the state changes by Play or by such a trigger.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -75,6 +77,13 @@ namespace UnityEngine
         {
             return false;
         }
+
+        /// <summary>
+        /// Not Unity's API: what the start shows of the animator, its current state and each parameter set so far.
+        /// </summary>
+        public string Describe() => "state " + (state ?? defaultState)
+            + string.Concat(bools.Select(p => ", " + p.Key + " " + p.Value))
+            + string.Concat(floats.Select(p => ", " + p.Key + " " + p.Value.ToString("F2", CultureInfo.InvariantCulture)));
 
         private void Update()
         {
