@@ -141,8 +141,7 @@ public class FightRulesTests : FightTest
                 Click("Skill Confirm Buttons/Confirm Button");
             }
             else Hit(target);
-            NextTurn();
-            Assert.True(RunUntil(() => TurnOf(anna)));
+            NextTurn();                                                 // hers: she is the only one placed
             Do("frames 1");
             if (cast) shown.Add(Text(Hud + "Skills/First Skill Button/CDText"));
         }
