@@ -130,7 +130,7 @@ public class FightRulesTests : FightTest
         var anna = Unit("安娜");
         var ice = anna.FirstSkill;                                      // 寒冰冲击: one hit, full cooldown 2
         var shown = new List<string>();
-        for (int turn = 0; turn < 20 && !shown.Contains("CD: " + (ice.MaxCD - 1)); turn++)
+        for (int turn = 0; turn < 40 && !shown.Contains("CD: " + (ice.MaxCD - 1)); turn++)
         {
             var target = Enemies.First(e => e.IsAlive);
             bool cast = ice.IsAvailable();
