@@ -104,7 +104,7 @@ public class VillageCreaturesTests : VillagePlay
         Assert.Equal(1f, animator.GetFloat("CommonAttackSpeed"));
 
         Run("button Burst");
-        Assert.Equal(new[] { "Burst" }, new[] { "Attack_1", "Dead", "Damage", "Burst", "Defense" }.Where(animator.GetBool));
+        Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Burst"));
     }
 
     [Fact]
