@@ -156,13 +156,14 @@ public abstract class AbsEntity : MonoBehaviour
             {
                 IsAlive = false;
                 // The death animation parameter differs by unit: the unit named "巨龙" uses "Dead",
-                // other enemies use "Died", and player units get no death animation.
-                if(this.entityName =="巨龙")
+                // other enemies use "Died", and player units or units without an Animator get no
+                // death animation.
+                if(this.Animator != null && this.entityName =="巨龙")
                 {
                     this.Animator.SetBool("Dead", true);
                     Debug.Log("播放死亡动画");
                 }
-                else if (this.campTag == EntityCampTag.敌人)
+                else if (this.Animator != null && this.campTag == EntityCampTag.敌人)
                 {
                     this.Animator.SetBool("Died", true);
                     Debug.Log("播放死亡动画");
@@ -195,8 +196,7 @@ public abstract class AbsEntity : MonoBehaviour
 
     public void Start()
     {
-        // The Animator is optional; OnAttacked still calls it without a null check when an enemy
-        // dies.
+        // The Animator is optional; OnAttacked plays no death animation without it.
         this.Animator = GetComponent<Animator>();
         if(this.Animator!=null)
         {

@@ -55,10 +55,6 @@ public class FireballForAnna : AbsSkill
                     for (int i = 0; i < 3; i++)
                     {
                         // 获取一个随机的敌人
-                        DateTime time = System.DateTime.Now;
-                        // The RNG is reseeded with the clock on every fireball, so draws in the
-                        // same tick can repeat a target.
-                        UnityEngine.Random.InitState((int)time.Ticks);
                         // The target list is rebuilt for each fireball, so units killed by an
                         // earlier one are skipped.
                         var enemys = em.GetEnemyEntitiesOf(tn.SelfEntity).FindAll(e => e.IsAlive);

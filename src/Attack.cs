@@ -26,6 +26,7 @@ public struct Attack
 
     public override int GetHashCode()
     {
-        return HashCode.Combine((int)Type, Damage, Count);
+        // Damage is left out: approximately equal damages must hash alike.
+        return HashCode.Combine((int)Type, Count);
     }
 }

@@ -13,8 +13,8 @@ public class AttackCalculator
         // 法伤计算：按法术抗性减免
         if (atk.Type == AttackType.MAGIC)
         {
-            // MRES is a percent, e.g. 100 damage at MRES 30 gives 70.
-            damageBase = damageBase * (100ul - target.tempProperty.MRES) / 100f;
+            // MRES is a percent, e.g. 100 damage at MRES 30 gives 70; above 100 the floor below holds.
+            damageBase = damageBase * (100f - target.tempProperty.MRES) / 100f;
         }
         // 普伤计算：减去护甲
         else

@@ -48,10 +48,10 @@ public class BuffManager
     {
         int currentRound = FightController.Instance.FightScheduler.CurrentRound;
         // Within one round the stored list is returned unpruned, so NeedRemove runs at most once
-        // per entity per round.
+        // per entity per round; a dead entity still gets an empty list.
         if (lastRoundDict.TryGetValue(entity, out int lastRound) && lastRound == currentRound + 100)
         {
-            return buffDict.TryGetValue(entity, out List<AbsBuff> value) ? value : new List<AbsBuff>();
+            return entity.IsAlive && buffDict.TryGetValue(entity, out List<AbsBuff> value) ? value : new List<AbsBuff>();
         }
 
         lastRoundDict[entity] = currentRound + 100;

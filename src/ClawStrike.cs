@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Dragon skill: hits one taunt-aware random enemy, then splashes everything of a different camp
-/// within radius 2 of that enemy.
+/// Dragon skill: hits one taunt-aware random enemy, then splashes the dragon's other enemies within
+/// radius 2 of that enemy.
 /// </summary>
 public class ClawStrike : AbsSkill
 {
@@ -55,9 +55,8 @@ public class ClawStrike : AbsSkill
         List<AbsEntity> entities = pm.DetectEntitiesIn(new CenterRadiusRange(entity.position, 2));
         foreach (var e in entities)
         {
-            // The filter is against the centre target's camp, not the dragon's. Entities in the
-            // target's own camp, including the target itself, are skipped.
-            if (e.campTag != entity.campTag)
+            // The filter is against the dragon's camp; the centre target, already struck, is skipped.
+            if (e.campTag != SelfEntity.campTag && e != entity)
             {
                 attackRecord = AttackRecord
                     .OneCountAttack(SelfEntity, e, AttackType.PHYSICAL, SelfEntity.tempProperty.ATK);

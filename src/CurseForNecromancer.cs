@@ -54,7 +54,7 @@ public class CurseForNecromancerBuff : SimplePropertyBuff
 {
     /// <summary>
     /// This multiplies ATK by 0.9, truncated to ulong. For example, 105 becomes 94. The
-    /// TurnDuration length passed here is 2.
+    /// TurnDuration length passed here is 1.
     /// </summary>
     public CurseForNecromancerBuff(int start) : base(
         "死灵法师——诅咒",
@@ -68,6 +68,6 @@ public class CurseForNecromancerBuff : SimplePropertyBuff
             
         },
         BuffTag.DEBUFF,
-        new TurnDuration(start,2))
+        new TurnDuration(start,1))
     {}
 }

@@ -51,7 +51,7 @@ public class EffectManager : MonoBehaviour
             var effect = effects[j];
             // A stopped effect is destroyed and its slot cleared; its timer entry goes with it so
             // the dictionary never keeps a key for a destroyed object.
-            if (!effect.isPlaying && effect && !effect.IsDestroyed())
+            if (effect && !effect.IsDestroyed() && !effect.isPlaying)
             {
                 GameObject.Destroy(effect.gameObject);
                 effects[j] = null;

@@ -97,22 +97,19 @@ public class EntityManager : IEnumerable<AbsEntity>
         enemies = enemies.FindAll(e => e.IsAlive);
         if (enemies.Count == 0) return null;
         long tauntSum = enemies.Sum(e => e.property.TAUNT);
-        // Reseeding with the frame number makes two picks in the same frame return the same
-        // result.
-        UnityEngine.Random.InitState(Time.frameCount);
         // Int Range excludes its upper bound, so random runs from 0 to tauntSum-1. With TAUNT
-        // values 3,0,2 (sum 5), a 0 or 1 picks the first unit, because the check is <= 0 after
-        // subtracting. A total of 0 gives 0, which picks the first living unit.
+        // values 3,0,2 (sum 5), a 0, 1 or 2 picks the first unit, because the check is < 0 after
+        // subtracting, and a 3 or 4 the third. A total of 0 gives 0, which no unit takes.
         long random = UnityEngine.Random.Range(0, (int)tauntSum);
         Debug.Log("调用了：GetRandomEnemyOfBaseOnTaunt");
         Debug.Log("tauntSum: "+ tauntSum.ToString() + " random: " + random.ToString());
         foreach (var e in enemies)
         {
             random -= e.property.TAUNT;
-            if (random <= 0) return e;
+            if (random < 0) return e;
         }
-        // Reached only when no unit took the pick, which happens when random is beyond the running
-        // subtraction. In that case a uniform random unit is chosen.
+        // Reached only when no unit took the pick, which happens when every TAUNT is 0. In that case
+        // a uniform random unit is chosen.
         return enemies[UnityEngine.Random.Range(0, enemies.Count)];
     }
 

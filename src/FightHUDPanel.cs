@@ -239,8 +239,7 @@ public class FightHUDPanel : MonoBehaviour {
             var (text, time) = damageTexts[i];
             time -= Time.deltaTime;
             if (time <= 0) {
-                // Only the Text component is destroyed here; its GameObject stays in the canvas.
-                Destroy(text);
+                Destroy(text.gameObject);
                 damageTexts[i] = (null, 0);
             }
             else {
@@ -430,10 +429,8 @@ public class FightHUDPanel : MonoBehaviour {
         }
 
         if (entityList.Count > stepListContent.childCount) {
-            // The bound is re-read each pass while children are added, so this can create fewer
-            // than the gap; the count check below then skips the refresh until a later frame evens
-            // it out.
-            for (var i = 0; i < entityList.Count - stepListContent.childCount; i++) {
+            // Counts up from the children there are, so the whole gap is filled in this frame.
+            for (var i = stepListContent.childCount; i < entityList.Count; i++) {
                 Instantiate(stepListAvatarPrefab, stepListContent);
             }
         } else {

@@ -30,8 +30,8 @@ public static class FightLoader
             }
         }
         // One index is drawn for each enemy, the boss included, so the indices stay aligned with
-        // the enemies list.
-        List<int> rndPoses = FightRandom.GenerateRandomUniqueNumbers(enemies.Count, 0, hexGrid.CellCount);
+        // the enemies list; one more stands in for an index that falls on the boss's cell.
+        List<int> rndPoses = FightRandom.GenerateRandomUniqueNumbers(enemies.Count + 1, 0, hexGrid.CellCount);
         for (var index = 0; index < enemies.Count; index++)
         {
             AbsEntity enemy = enemies[index];
@@ -42,7 +42,11 @@ public static class FightLoader
             }
             else
             {
-                PositionManager.ForceApplyMove(enemy, hexGrid.Cells[rndPoses[index]].coordinates);
+                var coordinates = hexGrid.Cells[rndPoses[index]].coordinates;
+                // BOSS 的位置不给其他敌人
+                if (coordinates.Equals(new HexCoordinates(1, -2)) && enemies.Exists(e => e.roleTag == EntityRoleTag.BOSS))
+                    coordinates = hexGrid.Cells[rndPoses[enemies.Count]].coordinates;
+                PositionManager.ForceApplyMove(enemy, coordinates);
             }
         }
         return entities;

@@ -48,7 +48,6 @@ public static class FightRandom
     {
         // A rate within 0.001 of 1 always returns true.
         if (Mathf.Abs(rate - 1f) < 0.001) return true;
-        Random.InitState((int) DateTime.Now.Ticks);
         return Random.value <= rate;
     }
 
@@ -56,7 +55,6 @@ public static class FightRandom
     public static HexCell RandomCell()
     {
         var grid = FightController.Instance.HexGrid;
-        Random.InitState((int) DateTime.Now.Ticks);
         // Any cell is possible, occupied or not.
         return grid[Random.Range(0, grid.CellCount)];
     }

@@ -205,13 +205,17 @@ public struct HexCoordinates: IEquatable<HexCoordinates>
         // angle at source between this cell and each candidate, so the smaller angle comes first.
         neighbors.Sort((a, b) =>
         {
-            if (a.Equals(source))
+            if (a.Equals(b))
+                return 0;
+            else if (a.Equals(source))
                 return 1; // 确保 source 在顺序中是最后一个
+            else if (b.Equals(source))
+                return -1;
             else if (a.DistanceTo(source) == b.DistanceTo(source))
             {
                 float angleA = source.GetAngle(coord, a);
                 float angleB = source.GetAngle(coord, b);
-                return angleA < angleB ? -1 : 1;
+                return angleA.CompareTo(angleB);
             }
             else
                 return b.DistanceTo(source).CompareTo(a.DistanceTo(source));

@@ -270,14 +270,14 @@ public class HexGrid : MonoBehaviour, IEnumerable<HexCell>
         {
             return;
         }
-        if (FightController.Instance.Stage != FightStage.Fight)
-        {
-            return;
-        }
         foreach (var cell in cells)
         {
             cell.isCurrentEntityCell = false;
         };
+        if (FightController.Instance.Stage != FightStage.Fight)
+        {
+            return;
+        }
         FightScheduler scheduler = FightController.Instance.FightScheduler;
         EntityManager entities = FightController.Instance.EntityManager;
         if (scheduler != null && entities != null)

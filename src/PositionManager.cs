@@ -383,8 +383,6 @@ public class PositionManager
         // Weighted pick: chance = TAUNT / total. Example: taunts 1 and 3 give a total of 4. A roll
         // of 2.5 leaves 1.5 after the first entity, then -1.5, so the second is chosen.
         var totalTaunt = canHeatEntities.Sum(e => e.tempProperty.TAUNT);
-        // Reseeding with the frame count gives the same roll for calls within one frame.
-        Random.InitState(Time.frameCount);
         var random = Random.Range(0f, totalTaunt);
         foreach (var targetEntity in canHeatEntities)
         {

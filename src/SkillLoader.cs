@@ -90,11 +90,11 @@ public static class SkillLoader
     }
 
     /// <summary>
-    /// A null skill gives 无. Otherwise the answer comes from T, not from skill.GetType().
+    /// A null skill gives 无. Otherwise the answer comes from skill.GetType(), not from T.
     /// </summary>
     public static SkillType GetSkillType<T>(T skill) where T : AbsSkill
     {
-        return skill == null ? SkillType.无 : GetSkillType<T>();
+        return skill == null ? SkillType.无 : skillTypeMap.GetValueOrDefault(skill.GetType(), SkillType.无);
     }
 
     public static int GetSkillID<T>() where T : AbsSkill
@@ -107,7 +107,7 @@ public static class SkillLoader
     /// </summary>
     public static int GetSkillID<T>(T skill) where T : AbsSkill
     {
-        return skill == null ? 0 : (int) GetSkillType<T>();
+        return skill == null ? 0 : (int) GetSkillType(skill);
     }
 
     /// <summary>

@@ -19,12 +19,15 @@ public class StoryPanel : MonoBehaviour, IPointerDownHandler {
     public bool Stopped { get; private set; }
 
     /// <summary>
-    /// Each call adds another stop listener, and story text from an earlier run is kept.
+    /// Each call starts the story anew: the text of an earlier run is cleared and its stop listener
+    /// replaced.
     /// </summary>
     public void Init() {
         currentIndex = -1;
+        rightText.text = "";
         stopButton.gameObject.SetActive(false);
         Stopped = false;
+        stopButton.onClick.RemoveAllListeners();
         stopButton.onClick.AddListener(() => {
             Stopped = true;
         });

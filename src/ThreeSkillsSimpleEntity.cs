@@ -53,11 +53,12 @@ public class ThreeSkillsSimpleEntity : AbsEntity
         var grid = FightController.Instance.HexGrid;
         var ic = FightController.Instance.InputCollector;
 
-        // The notice only costs one frame. Skill selection still goes on afterwards.
+        // The notice costs one frame, and the step ends without a skill.
         if (FirstSkill.IsReleasing() || SecondSkill.IsReleasing())
         {
             hud.Notice("正在吟唱中，本次无法行动");
             yield return null;
+            yield break;
         }
         
         AbsSkill selectedSkill;

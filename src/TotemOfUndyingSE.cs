@@ -16,7 +16,7 @@ public class TotemOfUndyingSE : AbsSpecialEffect
     {
         if (used)
             yield break;
-        // Damage counts as lethal when it is at least the base property HP. Example: HP 30 and
+        // Damage counts as lethal when it is at least the wearer's remaining HP. Example: HP 30 and
         // damage 30 triggers.
         if (damage < (long)SelfEntity.property.HP)
             yield break;

@@ -3,12 +3,17 @@ using Xunit;
 
 public class AttackCalculatorTests
 {
-    [Fact]
-    public void MagicIsReducedByMagicResistancePercentOnly()
+    /// <summary>
+    /// A resistance above 100 leaves the 5% floor.
+    /// </summary>
+    [Theory]
+    [InlineData(30ul, 70L)]
+    [InlineData(150ul, 5L)]
+    public void MagicIsReducedByMagicResistancePercentOnly(ulong mres, long damage)
     {
-        var target = Entity(mres: 30, pres: 50);
+        var target = Entity(mres: mres, pres: 50);
 
-        Assert.Equal(70, AttackCalculator.Calculate(Hit(AttackType.MAGIC, 100), Entity(), target));
+        Assert.Equal(damage, AttackCalculator.Calculate(Hit(AttackType.MAGIC, 100), Entity(), target));
     }
 
     [Fact]

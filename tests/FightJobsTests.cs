@@ -123,6 +123,7 @@ public class FightJobsTests : FightTest
         Assert.Contains(Fight.BuffManager.GetBuffsOf(anna), b => b.Name == "死灵法师——诅咒" && b.tag == BuffTag.DEBUFF);
         Assert.Equal(180ul, anna.tempProperty.ATK);                     // the curse holds this turn: ATK -10%
         var at = archer.position;
+        typeof(AbsEntity).GetProperty(nameof(AbsEntity.Animator)).SetValue(archer, null); // it falls even without an Animator
         Hit(archer);
         Assert.True(RunUntil(() => !archer.IsAlive));
         Assert.True(RunUntil(() => !Fight.PositionManager.ExistedOn(at)));

@@ -16,7 +16,7 @@ public class FightRulesTests : FightTest
         var pm = Fight.PositionManager;
         foreach (var (high, low) in new[] { (phyllis, anna), (anna, phyllis) })
         {
-            high.property.TAUNT = high.tempProperty.TAUNT = 1000000;
+            high.property.TAUNT = high.tempProperty.TAUNT = 1;           // the least weight still outweighs none
             low.property.TAUNT = low.tempProperty.TAUNT = 0;
             for (int frame = 0; frame < 20; frame++, Host.Step())
             {
@@ -27,6 +27,56 @@ public class FightRulesTests : FightTest
                 Assert.True(pm.CanMoveTo(wolf, cell));
             }
         }
+    }
+
+    [Fact]
+    public void TheDragonsClawSplashesTheUnitsBesideItsTarget()
+    {
+        Begin("PreStart", new[] { "安娜" }, () =>
+        {
+            Place("菲利斯", FreeCells().First(c => c.DistanceTo(Unit("安娜").position) == 1));
+            NoDodge();
+            foreach (var e in Fight.EntityManager) e.property.HP = e.property.MAX_HP = 1000000;
+        });
+        var dragon = Unit("巨龙");
+        dragon.FirstSkill.RefillCD();                                   // no 龙息 yet: 爪击 is its choice
+        Hit(dragon);
+        Pass();
+        NextTurn();
+        Assert.All(Party, p => Assert.True(p.property.HP < 1000000, p.entityName)); // the one struck and the one beside
+    }
+
+    [Fact]
+    public void TheBossKeepsItsCellAndNoTwoEnemiesShareOne()
+    {
+        Open("PreStart");
+        var config = ScriptableObject.CreateInstance<FightConfig>();
+        config.EntityConfigs = new List<EntityConfig> { Resources.Load<FightConfig>("FightConfigs/PreStart").EntityConfigs.Last() };
+        config.EntityConfigs.AddRange(Enumerable.Repeat(Resources.Load<FightConfig>("FightConfigs/Wolves").EntityConfigs.Last(), 20));
+        for (int seed = 0; seed < 5; seed++)
+        {
+            UnityEngine.Random.InitState(seed);
+            var cells = FightLoader.LoadAllEntities(config, new GameObject("Entities")).Select(e => e.position).ToList();
+            Assert.Equal(new HexCoordinates(1, -2), cells[0]);
+            Assert.Equal(cells.Count, cells.Distinct().Count());
+        }
+    }
+
+    [Fact]
+    public void SkillsAreKnownByTheirOwnTypeAndRollsKeepTheGeneratorsSequence()
+    {
+        Host.Reset();
+        var unit = new GameObject("基斯").AddComponent<ThreeSkillsSimpleEntity>();
+        AbsSkill claw = new ClawStrike(), heal = new NormalSkillForJisFriend();
+        heal.Init(unit);                                                // its Init names the shared base class
+        Assert.Equal(SkillLoader.SkillType.巨龙_爪击, SkillLoader.GetSkillType(claw));
+        Assert.Equal((int)SkillLoader.SkillType.基斯_友_普通攻击, heal.ID);
+        UnityEngine.Random.InitState(7);
+        _ = UnityEngine.Random.value;
+        float next = UnityEngine.Random.value;
+        UnityEngine.Random.InitState(7);
+        FightRandom.RandomBool(0.5f);                                   // a crit roll takes one draw and seeds nothing
+        Assert.Equal(next, UnityEngine.Random.value);
     }
 
     [Fact]
