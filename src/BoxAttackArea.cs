@@ -18,7 +18,7 @@ public class BoxAttackArea : AttackArea
         // is tested.
         RaycastHit[] hitColliders = Physics.BoxCastAll(
             box.transform.TransformPoint(box.center), 
-            box.size / 2,
+            Vector3.Scale(box.size, box.transform.lossyScale) / 2,
             box.transform.forward,
             box.transform.rotation,
             0,

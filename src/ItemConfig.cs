@@ -131,7 +131,8 @@ public class Item
 
     public override int GetHashCode()
     {
-        return HashCode.Combine(itemName, itemID, itemDescription, itemType);
+        // Only the id, as Equals compares only the id.
+        return itemID.GetHashCode();
     }
 
     // 是否符合职业要求（武器用不到）

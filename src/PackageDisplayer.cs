@@ -72,12 +72,6 @@ public class PackageDisplayer : MonoBehaviour
  
     private void Update()
     {
-        // The list shrinks when Js is dismissed, so an index left past the end is reset to Fls.
-        if (i >= characterNameList.Count)
-        {
-            i = 0;
-        }
- 
         // Keeps the list in step with hasJs on every frame.
         var hasJs = FightPropertyManager.Instance.hasJs;
         if (hasJs)
@@ -94,6 +88,14 @@ public class PackageDisplayer : MonoBehaviour
                 characterNameList.Remove("Js");
             }
         } 
+        // The list shrinks when Js is dismissed, so an index left past the end is reset to Fls,
+        // who is then shown.
+        if (i >= characterNameList.Count)
+        {
+            i = 0;
+            ShowCharacter(characterNameList[i]);
+            UpdateEquipedEquipments();
+        }
         // Texts are rewritten every frame so they follow any change to the shown property.
         UpdateAttributesText();
     }

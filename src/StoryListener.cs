@@ -321,6 +321,7 @@ public class StoryListener
     {
         if (dialog == MainSceneStory.Instance.dialog_04_06_02)
         {
+            GameEventManager.Instance.dialogConfigEndEvent.RemoveListener(StoryProcess04_06_);
             MainSceneStory.Instance.DriveSideProcess2();
             if (MainSceneStory.Instance.sideStoryProcess2 >= 4)
             {

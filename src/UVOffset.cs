@@ -16,10 +16,10 @@ public class UVOffset : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Offset grows with total time, e.g. 0.5 * 10 s = 5. With scrollY true it moves the x
+        // Offset grows with total time, e.g. 0.5 * 10 s = 5. With scrollY true it moves the y
         // offset.
         var offsetV = Time.time * scrollSpeed;
-        renderer.material.SetTextureOffset("_MainTex", scrollY ? new Vector2(offsetV, 0) : new Vector2(0, offsetV));
+        renderer.material.SetTextureOffset("_MainTex", scrollY ? new Vector2(0, offsetV) : new Vector2(offsetV, 0));
 
     }
 }

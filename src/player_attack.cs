@@ -12,11 +12,7 @@ public class player_attack : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-    }
-
-    private void FixedUpdate()
-    {
-        // Only the first matching button sets a trigger each step, so this order is the priority:
+        // Only the first matching button sets a trigger each frame, so this order is the priority:
         // attack, dead, damage, burst, defense.
         if (Input.GetButtonDown("Attack_1"))
         {

@@ -119,10 +119,10 @@ public class VillageCreaturesTests : VillagePlay
         Assert.Equal(0.5f, statue.normalizedTime);
 
         var material = Host.Find("World/Waterfall").GetComponent<MeshRenderer>().material;
-        float before = material.GetTextureOffset("_MainTex").x;
+        float before = material.GetTextureOffset("_MainTex").y;        // scrollY: the water falls
         Run("frames 120");
-        Assert.Equal(before + 1f, material.GetTextureOffset("_MainTex").x, 3);
-        Assert.Equal(0f, material.GetTextureOffset("_MainTex").y);
+        Assert.Equal(before + 1f, material.GetTextureOffset("_MainTex").y, 3);
+        Assert.Equal(0f, material.GetTextureOffset("_MainTex").x);
     }
 
     private static void AssertQuadrantPoint(Vector3 from, Vector3 point)

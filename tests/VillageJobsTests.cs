@@ -96,6 +96,14 @@ public class VillageJobsTests : VillagePlay
         Run("click " + Party + "Attributes Button");
         Assert.True(Host.Find(Party + "Attributes").activeSelf);
 
+        FightPropertyManager.Instance.hasJs = false;                   // as the story's end leaves him
+        Run("frames 1");
+        Assert.Empty(Host.Exceptions);
+        Assert.Equal(new[] { "菲利斯", "战士", "210", "1050", "70" }, Stats());
+        Assert.False(Host.Find(Party + "Distrust Button").activeSelf);
+        Assert.Equal("大剑", Host.Find(Party + "Weapon Slot/Inventory Item(Clone)").GetComponent<InventoryItem>().item.itemName);
+        FightPropertyManager.Instance.hasJs = true;
+        Run("frames 1", "click " + Party + "Right Button", "click " + Party + "Right Button");
         Run("click " + Party + "Distrust Button");
         Run("click " + Party + "Right Button");
         Run("click " + Party + "Right Button");
