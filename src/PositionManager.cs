@@ -148,11 +148,11 @@ public class PositionManager
         }
 
         List<HexCoordinates> result = new List<HexCoordinates>();
-        var temp = to;
-        while (!temp.Equals(HexCoordinates.None))
+        var step = to;
+        while (!step.Equals(HexCoordinates.None))
         {
-            result.Add(temp);
-            temp = reachedFromCoordinates[temp];
+            result.Add(step);
+            step = reachedFromCoordinates[step];
         }
 
         // The list runs start to target and includes both ends; from == to yields just [from].
@@ -345,12 +345,12 @@ public class PositionManager
             // Neighbours come from the target's position, not its Range, and are tried
             // nearest-first to the source. The first reachable one wins.
             var neighbors = targetEntity.position.GetNeighbors().OrderBy(c => c.DistanceTo(sourceEntity.position));
-            foreach (var hexCoordinatese in neighbors)
+            foreach (var neighbor in neighbors)
             {
-                if (this.CanMoveTo(sourceEntity, hexCoordinatese))
+                if (this.CanMoveTo(sourceEntity, neighbor))
                 {
                     result = targetEntity;
-                    resultCoordinatesOfEntity = hexCoordinatese;
+                    resultCoordinatesOfEntity = neighbor;
                     break;
                 }
             }
@@ -372,19 +372,19 @@ public class PositionManager
         AbsEntity result = null;
         HexCoordinates resultCoordinates = HexCoordinates.None;
         // 筛选可以抵达的敌方
-        var canHeatEntities = FightController.Instance.EntityManager
+        var reachableEnemies = FightController.Instance.EntityManager
             .Where(e => e.campTag != sourceEntity.campTag && this.CanMoveToAnyNeighborOf(sourceEntity, e) && e.IsAlive)
             .ToList();
-        if (canHeatEntities.Count == 0)
+        if (reachableEnemies.Count == 0)
         {
             return (null, HexCoordinates.None);
         }
 
         // Weighted pick: chance = TAUNT / total. Example: taunts 1 and 3 give a total of 4. A roll
         // of 2.5 leaves 1.5 after the first entity, then -1.5, so the second is chosen.
-        var totalTaunt = canHeatEntities.Sum(e => e.tempProperty.TAUNT);
+        var totalTaunt = reachableEnemies.Sum(e => e.tempProperty.TAUNT);
         var random = Random.Range(0f, totalTaunt);
-        foreach (var targetEntity in canHeatEntities)
+        foreach (var targetEntity in reachableEnemies)
         {
             random -= targetEntity.tempProperty.TAUNT;
             if (!(random <= 0)) continue;
@@ -399,11 +399,11 @@ public class PositionManager
 
         // resultCoordinates stays None if no neighbour of the position is reachable.
         var neighbors = result.position.GetNeighborsOrderedByDistance(sourceEntity.position);
-        foreach (var coordinatese in neighbors)
+        foreach (var neighbor in neighbors)
         {
-            if (this.CanMoveTo(sourceEntity, coordinatese))
+            if (this.CanMoveTo(sourceEntity, neighbor))
             {
-                resultCoordinates = coordinatese;
+                resultCoordinates = neighbor;
                 break;
             }
         }
