@@ -22,9 +22,9 @@ public class AttackCalculator
             damageBase -= target.tempProperty.PRES;
         }
         // 最终造成伤害计算：至少为原始伤害的 5%
-        float normal_damage = atk.Damage * 5 / 100.0f;
+        float minDamage = atk.Damage * 5 / 100.0f;
         // Floor is 5% of raw damage, e.g. 100 against 200 armour still deals 5.
-        damageBase = Mathf.Max(normal_damage, damageBase);
+        damageBase = Mathf.Max(minDamage, damageBase);
         // Vulnerability adds percent, e.g. 20 turns 50 into 60.
         damageBase = damageBase * (100u + target.tempExtraProperty.Vulnerability) / 100f;
 
@@ -51,17 +51,17 @@ public class AttackCalculator
         }
 
         // 闪避率处理：随机确定是否闪避
-        uint buff_reduction;
+        uint hitRate;
         if (target.tempProperty.DR > 100)
         {
-            buff_reduction = 0;
+            hitRate = 0;
         }
         else
         {
-            buff_reduction = 100 - target.tempProperty.DR;
+            hitRate = 100 - target.tempProperty.DR;
         }
         // Hit chance is (100 - DR)%, e.g. DR 25 hits 75% of the time. DR above 100 never hits.
-        if (FightRandom.RandomBool((1.0f * buff_reduction) / 100))
+        if (FightRandom.RandomBool((1.0f * hitRate) / 100))
         {
             return (long)damageBase;
         }

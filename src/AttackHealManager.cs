@@ -49,8 +49,8 @@ public class AttackHealManager
         Debug.Log("Heal" + heal.Source.ID + " -> " + heal.Target.ID + " : " + heal.Heal);
         // The effect is spawned before OnHealed runs. Heal has no None check.
         FightController.Instance.EffectManager.GenHealEffect(heal.Target);
-        IEnumerator attack = heal.Target.OnHealed(heal.Source, heal.Heal);
-        while (attack.MoveNext())
+        IEnumerator healing = heal.Target.OnHealed(heal.Source, heal.Heal);
+        while (healing.MoveNext())
         {
             yield return null;
         }
