@@ -30,8 +30,8 @@ public static class EntityHelper
                     yield break;
                 case ElementaryActionType.Move:
                     // The comment means these coordinates are the position of the GameObject.
-                    var coords1 = (HexCoordinates)action.Data; // Position of GameObject!!
-                    innerEnumerator = pm.ApplyMove(skill.SelfEntity, coords1);
+                    var moveDest = (HexCoordinates)action.Data; // Position of GameObject!!
+                    innerEnumerator = pm.ApplyMove(skill.SelfEntity, moveDest);
                     break;
                 case ElementaryActionType.Attack:
                     var atk = (AttackRecord)action.Data;
@@ -47,10 +47,10 @@ public static class EntityHelper
                     innerEnumerator = new WaitForSecondsRealtime(time);
                     break;
                 case ElementaryActionType.ForceMove:
-                    var coords2 = (HexCoordinates)action.Data; // Position of GameObject!!
+                    var forceMoveDest = (HexCoordinates)action.Data; // Position of GameObject!!
                     // The forced move happens at once; the 0.5 s real-time wait that follows is
                     // only for pacing.
-                    PositionManager.ForceApplyMove(skill.SelfEntity, coords2);
+                    PositionManager.ForceApplyMove(skill.SelfEntity, forceMoveDest);
                     innerEnumerator = new WaitForSecondsRealtime(0.5f);
                     break;
                 case ElementaryActionType.Extra:

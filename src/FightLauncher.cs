@@ -251,7 +251,7 @@ public class FightLauncher : MonoBehaviour
 
             // Only these three units are in this battle; the other configs above are built but
             // left out.
-            FightConfig serializedConfig = new()
+            FightConfig builtConfig = new()
             {
                 EntityConfigs = new() {
                      anna,
@@ -267,7 +267,7 @@ public class FightLauncher : MonoBehaviour
             {
                 // Here useSerializedConfig is always false, so this always passes the config built
                 // in code.
-                FightController.Instance.Init(useSerializedConfig ? config : serializedConfig);
+                FightController.Instance.Init(useSerializedConfig ? config : builtConfig);
             }
             FightCoroutine = StartCoroutine(FightController.Instance.Run());
         }

@@ -112,8 +112,8 @@ public class FightScheduler
                 {
                     yield break;
                 }
-                var enumerator1 = entity.OnStep();
-                while (enumerator1.MoveNext())
+                var stepEnumerator = entity.OnStep();
+                while (stepEnumerator.MoveNext())
                 {
                     if (CheckIfEnd())
                     {
@@ -153,10 +153,10 @@ public class FightScheduler
     public bool CheckIfEnd()
     {
         var em = FightController.Instance.EntityManager;
-        bool flag1 = em.PlayerEntities.Exists(e => e.IsAlive);
-        bool flag2 = em.EnemyEntities.Exists(e => e.IsAlive);
-        Debug.Log("END: " + (!flag1 || !flag2));
-        return !flag1 || !flag2;
+        bool playersAlive = em.PlayerEntities.Exists(e => e.IsAlive);
+        bool enemiesAlive = em.EnemyEntities.Exists(e => e.IsAlive);
+        Debug.Log("END: " + (!playersAlive || !enemiesAlive));
+        return !playersAlive || !enemiesAlive;
     }
 
     private void Highlight()
