@@ -159,7 +159,7 @@ public class FightLauncher : MonoBehaviour
                 phylis.Property.MAX_HP += 200;
                 // A 10% rise applied after all flat bonuses; ATK 110 + 80 + 20 = 210 becomes 231,
                 // cast back to an integer.
-                phylis.Property.ATK = (ulong)((double)phylis.Property.ATK * 1.1);
+                phylis.Property.ATK = (ulong)(phylis.Property.ATK * 1.1);
             }
 
 
