@@ -205,11 +205,9 @@ public class FightController : MonoBehaviour
         // Winning means every enemy is dead; any other end counts as a loss.
         bool isWin = EntityManager.EnemyEntities.All(e => !e.IsAlive);
         EndPanel.SetEndState(isWin);
-        bool clicked;
         while (true)
         {
-            clicked = EndPanel.StopButtonClicked;
-            if (clicked)
+            if (EndPanel.StopButtonClicked)
             {
                 Stage = FightStage.Stopped;
                 AudioManager.StopBGM();
