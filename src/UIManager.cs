@@ -28,15 +28,15 @@ public class UIManager : MonoBehaviour
             return null;
         }
 
-        if (dicUI.TryGetValue(type, out var VARIABLE))
+        if (dicUI.TryGetValue(type, out var cachedUI))
         {
-            return VARIABLE;
+            return cachedUI;
         }
         
-        GameObject resgo = GameObject.Instantiate(  Resources.Load<GameObject>(type.Path),p_canvas.transform);
-        dicUI.Add(type, resgo);
-        resgo.name = type.Name;
-        return resgo;
+        GameObject ui = GameObject.Instantiate(  Resources.Load<GameObject>(type.Path),p_canvas.transform);
+        dicUI.Add(type, ui);
+        ui.name = type.Name;
+        return ui;
     }
 
     /// <summary>
@@ -44,9 +44,9 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public GameObject OnlyGetSingleUI (UIType type)
     {
-        if (dicUI.TryGetValue(type, out var VARIABLE))
+        if (dicUI.TryGetValue(type, out var cachedUI))
         {
-            return VARIABLE;
+            return cachedUI;
         }
         
         return null;
