@@ -163,14 +163,14 @@ public class FightHUDPanel : MonoBehaviour {
     }
 
     public void ShowDamageText(AbsEntity entity, string text) {
-        var t = Instantiate(damageTextPrefab, damageTextCanvas.transform);
-        var rect = t.GetComponent<RectTransform>();
+        var damageText = Instantiate(damageTextPrefab, damageTextCanvas.transform);
+        var rect = damageText.GetComponent<RectTransform>();
         var pos = entity.transform.position;
         pos.y += entity.height / 2f;
         rect.position = Camera.main!.WorldToScreenPoint(pos);
-        t.text = text;
+        damageText.text = text;
         // Each damage number lives 1.5 seconds, counted down by UpdateDamageTexts.
-        damageTexts.Add((t, 1.5f));
+        damageTexts.Add((damageText, 1.5f));
     }
 
     public GameObject ShowMarkIcon(AbsEntity entity) {
@@ -446,11 +446,11 @@ public class FightHUDPanel : MonoBehaviour {
                 var entity = entityList[i];
                 var image = stepListContent.GetChild(i).GetChild(0).GetComponent<Image>();
                 image.sprite = entity.UIInfo.avatar;
-                var c = image.color;
+                var color = image.color;
                 // Only the actor now taking its turn is drawn fully opaque; the rest of the queue
                 // is shown at half alpha.
-                c.a = i == 0 ? 1f : 0.5f;
-                image.color = c;
+                color.a = i == 0 ? 1f : 0.5f;
+                image.color = color;
                 var button = stepListContent.GetChild(i).GetComponent<Button>();
                 // Listeners are cleared first because this runs every frame; without it each click
                 // would open the panel once per frame elapsed.
