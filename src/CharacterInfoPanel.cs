@@ -203,11 +203,11 @@ public class CharacterInfoPanel : MonoBehaviour
     private void ShowSkillDetail(Button button, AbsSkill skill)
     {
         // Position is in world space for the RectTransform, so the offset below is in those units.
-        Vector3 outPosition = button.GetComponent<RectTransform>().position;
+        Vector3 buttonPosition = button.GetComponent<RectTransform>().position;
 
         // The pop-up is shifted 530 units right of the clicked button on the same height; a button
         // at x=100 puts the pop-up at x=630.
-        Vector3 newPosition = new Vector3(outPosition.x + 530, outPosition.y, outPosition.z);
+        Vector3 newPosition = new Vector3(buttonPosition.x + 530, buttonPosition.y, buttonPosition.z);
         skillInfo.transform.position = newPosition;
         skillNameText.text = skill.Name;
         skillDescription.text = skill.Description;
