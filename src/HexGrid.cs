@@ -45,15 +45,15 @@ public class HexGrid : MonoBehaviour, IEnumerable<HexCell>
         // Rows run over z from -halfHeight to halfHeight. A cell is kept when |x| + |x + z| is at
         // most width, which cuts the board to a hex-like shape. The x scan of ±100 is a fixed
         // bound wide enough for that limit.
-        for (int i = -halfHeight; i <= halfHeight; i++)
+        for (int z = -halfHeight; z <= halfHeight; z++)
         {
-            for (int j = -100; j <= 100; j++)//x范围未知，遍历足够大的区间
+            for (int x = -100; x <= 100; x++)//x范围未知，遍历足够大的区间
             {
-                int k = -j - i;
-                if (Math.Abs(j) + Math.Abs(k) > width)
+                int y = -x - z;
+                if (Math.Abs(x) + Math.Abs(y) > width)
                     continue;
-                cellIndices[(j, i)] = id;
-                CreateCell(j, i, id++);
+                cellIndices[(x, z)] = id;
+                CreateCell(x, z, id++);
             }
         }
     }
