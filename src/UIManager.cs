@@ -21,8 +21,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public GameObject GetSingleUI(UIType type)
     {
-        Canvas p_canvas = canvas;
-        if (p_canvas == null)
+        if (canvas == null)
         {
             Debug.LogError("Canvas 不存在");
             return null;
@@ -33,7 +32,7 @@ public class UIManager : MonoBehaviour
             return cachedUI;
         }
         
-        GameObject ui = GameObject.Instantiate(  Resources.Load<GameObject>(type.Path),p_canvas.transform);
+        GameObject ui = GameObject.Instantiate(  Resources.Load<GameObject>(type.Path),canvas.transform);
         dicUI.Add(type, ui);
         ui.name = type.Name;
         return ui;
