@@ -177,8 +177,7 @@ public struct HexCoordinates: IEquatable<HexCoordinates>
         Vector3 direction2 = objectPos2 - targetPos;
 
         // 计算两个方向之间的角度
-        float angleDifference = Vector3.Angle(direction1, direction2);
-        return angleDifference;
+        return Vector3.Angle(direction1, direction2);
     }
 
     /// <summary>
@@ -188,8 +187,7 @@ public struct HexCoordinates: IEquatable<HexCoordinates>
     /// <returns></returns>
     public List<HexCoordinates> GetNeighborsOrderedByBack(HexCoordinates source)
     {
-        var neighbors = GetNeighbors();
-        return GetNeighborsOrderedByBack(source, neighbors);
+        return GetNeighborsOrderedByBack(source, GetNeighbors());
     }
 
     /// <summary>
