@@ -73,8 +73,7 @@ public class InputCollector
         PointerEventData pointerEventData = new PointerEventData(EventSystem.current);
         pointerEventData.position = Input.mousePosition;
         EventSystem.current.RaycastAll(pointerEventData, raycastResults);
-        RaycastResult firstHit = FindFirstRaycast(raycastResults);
-        var firstHitGameObject = firstHit.gameObject;
+        var firstHitGameObject = FindFirstRaycast(raycastResults).gameObject;
         while (firstHitGameObject && !firstHitGameObject.IsDestroyed())
         {
             if (IDMap.ContainsKey(firstHitGameObject) && buttons.Any(button => !button.IsDestroyed() && button.gameObject == firstHitGameObject))
@@ -96,8 +95,7 @@ public class InputCollector
         PointerEventData pointerEventData = new PointerEventData(EventSystem.current);
         pointerEventData.position = Input.mousePosition;
         EventSystem.current.RaycastAll(pointerEventData, raycastResults);
-        RaycastResult firstHit = FindFirstRaycast(raycastResults);
-        var firstHitGameObject = firstHit.gameObject;
+        var firstHitGameObject = FindFirstRaycast(raycastResults).gameObject;
         while (firstHitGameObject && !firstHitGameObject.IsDestroyed())
         {
             if (IDMap.ContainsKey(firstHitGameObject) && buttons.All(button => button.IsDestroyed() || button.gameObject != firstHitGameObject))
