@@ -89,9 +89,9 @@ public class EffectManager : MonoBehaviour
         HexCell centerCell = FightController.Instance.HexGrid[range.Center];
         var effect = GameObject.Instantiate(circleRitualPrefab, effectsInjectPoint.transform); // 挂到某个节点上用于统一管理特效
         effect.transform.position = centerCell.transform.position; // 设置新的坐标到 grid 顶部
-        // Particle size is the circle diameter; 8.660254 is taken as one cell's width, so radius 2
-        // gives 2 * 2 * 8.660254 ≈ 34.64.
-        effect.startSize = range.Radius * 2u * 8.660254f; // 为了保证生成的圆与 grid 大小相同,需要在 x 轴上拉长到直径长度
+        // Particle size is the circle diameter; innerRadius (8.660254) is taken as one cell's
+        // width, so radius 2 gives 2 * 2 * 8.660254 ≈ 34.64.
+        effect.startSize = range.Radius * 2u * HexMetrics.innerRadius; // 为了保证生成的圆与 grid 大小相同,需要在 x 轴上拉长到直径长度
         effect.Play();
 
         return effect.gameObject;
