@@ -59,12 +59,12 @@ public class CurseForNecromancerBuff : SimplePropertyBuff
     public CurseForNecromancerBuff(int start) : base(
         "死灵法师——诅咒",
         "使攻击力减少10%，持续一回合",
-        (a) =>
+        (input) =>
         {
-            (EntityProperty itemBuffed, ExtraEntityProperty extraBuffed) = a;
-            itemBuffed.ATK = (ulong)(itemBuffed.ATK*0.9f);
-            Debug.Log("诅咒生效，攻击力减少 10%，减少后的值为："+itemBuffed.ATK.ToString());
-            return (itemBuffed, extraBuffed);
+            (EntityProperty property, ExtraEntityProperty extraProperty) = input;
+            property.ATK = (ulong)(property.ATK*0.9f);
+            Debug.Log("诅咒生效，攻击力减少 10%，减少后的值为："+property.ATK.ToString());
+            return (property, extraProperty);
             
         },
         BuffTag.DEBUFF,
