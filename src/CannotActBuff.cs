@@ -5,9 +5,9 @@ public class CannotActBuff : SimplePropertyBuff
 {
     public CannotActBuff(int start) : base("技能书——寒冰冲击", "无法行动一回合", input =>
     {
-        var (p, extra) = input;
+        var (property, extra) = input;
         extra.CanAct = false;
-        return (p, extra);
+        return (property, extra);
     }, BuffTag.DEBUFF, new TurnDuration(start, 1))
     {
     }

@@ -5,9 +5,9 @@ public class CannotMoveBuff : SimplePropertyBuff
 {
     public CannotMoveBuff(int start) : base("巨龙——龙啸", "震慑敌人，使敌人无法移动", input =>
     {
-        var (p, extra) = input;
+        var (property, extra) = input;
         extra.CanMove = false;
-        return (p, extra);
+        return (property, extra);
     }, BuffTag.DEBUFF, new TurnDuration(start, 2))
     {
     }

@@ -5,9 +5,9 @@ public class ExemptBuff : SimplePropertyBuff
 {
     public ExemptBuff(int start) : base("巨龙——龙啸", "获得一回合免疫", input =>
     {
-        var (p, extra) = input;
-        p.DR = 100;
-        return (p, extra);
+        var (property, extra) = input;
+        property.DR = 100;
+        return (property, extra);
     }, BuffTag.BUFF, new TurnDuration(start, 1))
     {
     }
