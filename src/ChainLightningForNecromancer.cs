@@ -61,13 +61,13 @@ public class ChainLightningForNecromancer : AbsSkill
             AttackRecord attackRecord = AttackRecord.OneCountAttack(SelfEntity, SelectedEntity, AttackType.MAGIC, SelfEntity.tempProperty.ATK * 1.8f);
             var enumerator = FightController.Instance.AttackHealManager.Attack(attackRecord);
             while (enumerator.MoveNext()) yield return null;
-            AbsEntity nonselected = em.GetRandomEnemyOfBaseOnTaunt(SelfEntity);
-            if (nonselected == null)
+            AbsEntity nextTarget = em.GetRandomEnemyOfBaseOnTaunt(SelfEntity);
+            if (nextTarget == null)
             {
                 hud.Notice("没有目标可以攻击");
                 yield break;
             }
-            attackRecord = AttackRecord.OneCountAttack(SelfEntity, nonselected, AttackType.MAGIC, SelfEntity.tempProperty.ATK * 1f);
+            attackRecord = AttackRecord.OneCountAttack(SelfEntity, nextTarget, AttackType.MAGIC, SelfEntity.tempProperty.ATK * 1f);
             enumerator = FightController.Instance.AttackHealManager.Attack(attackRecord);
             while (enumerator.MoveNext()) yield return null;
             // The pending state is cleared only after the second hit lands.
