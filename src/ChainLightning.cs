@@ -134,8 +134,7 @@ public class ChainLightning : AbsSkill
         // Clears the highlight left by an earlier selection before the range is shown.
         grid.ClearTouchedColor();
 
-        var range = new AllRange();
-        grid.SetAlternativeRange(range);
+        grid.SetAlternativeRange(new AllRange());
         return SkillHelper.ScaffoldedAct(
             SkillHelper.EmptyIEnumeratorFunc,
             ActionOnConfirm,

@@ -53,7 +53,6 @@ public class ChainLightningForNecromancer : AbsSkill
     {
         if (NeedToReleaseTurn == FightController.Instance.FightScheduler.CurrentTurn)
         {
-            FightScheduler fs = FightController.Instance.FightScheduler;
             FightHUDPanel hud = FightController.Instance.HUDPanel;
             EntityManager em = FightController.Instance.EntityManager;
             // The stored target takes 180% ATK, then a fresh random enemy takes 100%. For example,
