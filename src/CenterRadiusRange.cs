@@ -17,7 +17,7 @@ public class CenterRadiusRange : AbsRange
     {
         // The range is inclusive. Radius 0 covers only the center, radius 2 covers every cell
         // within two steps.
-        return this.Center.DistanceTo(coordinates) <= 0 + this.Radius;
+        return this.Center.DistanceTo(coordinates) <= this.Radius;
     }
 
     public override string ToString()
