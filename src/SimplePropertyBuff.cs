@@ -7,12 +7,12 @@ using UnityEngine;
 /// </summary>
 public class SimplePropertyBuff : AbsBuff
 {
-    private readonly Func<(EntityProperty, ExtraEntityProperty), (EntityProperty, ExtraEntityProperty)> func;
+    private readonly Func<(EntityProperty, ExtraEntityProperty), (EntityProperty, ExtraEntityProperty)> modifier;
     private readonly AbsDuration duration;
 
-    public SimplePropertyBuff(string name, string description, Func<(EntityProperty, ExtraEntityProperty), (EntityProperty, ExtraEntityProperty)> func, BuffTag tag, AbsDuration duration) : base(name, description)
+    public SimplePropertyBuff(string name, string description, Func<(EntityProperty, ExtraEntityProperty), (EntityProperty, ExtraEntityProperty)> modifier, BuffTag tag, AbsDuration duration) : base(name, description)
     {
-        this.func = func;
+        this.modifier = modifier;
         // Set here because the base constructor leaves tag unset.
         this.tag = tag;
         this.duration = duration;
@@ -25,7 +25,7 @@ public class SimplePropertyBuff : AbsBuff
         {
             yield break;
         }
-        (entity.tempProperty, entity.tempExtraProperty) = this.func((entity.tempProperty, entity.tempExtraProperty));
+        (entity.tempProperty, entity.tempExtraProperty) = this.modifier((entity.tempProperty, entity.tempExtraProperty));
         // The caller waits one frame after the change.
         yield return null;
     }
