@@ -66,10 +66,10 @@ public class FireballForAnna : AbsSkill
                         var targetEntity = enemys[UnityEngine.Random.Range(0, enemys.Count)];
                         yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.TurnTo(targetEntity.position));
 
-                        var v = tn.SelfEntity.transform.position;
+                        var spawnPosition = tn.SelfEntity.transform.position;
                         // Spawns 10 units above the caster, so the fireball falls onto the target.
-                        v.y += 10;
-                        var fireball = efm.GenFireball(v);
+                        spawnPosition.y += 10;
+                        var fireball = efm.GenFireball(spawnPosition);
                         var dest = targetEntity.transform.position;
 
                         // 火球移动
@@ -161,11 +161,10 @@ public class FireBlastForAnna : AbsSkill
             SkillHelper.SimpleOnCancel,
             (gridTouchInputData) =>
             {
-                return _Core(gridTouchInputData);
-                IEnumerator<ExtendedElementaryAction> _Core(GridTouchInputData gridTouchInputData)
+                return _Select(gridTouchInputData);
+                IEnumerator<ExtendedElementaryAction> _Select(GridTouchInputData gridTouchInputData)
                 {
-                    HexCell nowCell = gridTouchInputData.Cell;
-                    selectedCell = nowCell;
+                    selectedCell = gridTouchInputData.Cell;
                     grid.SetTouchColorOfOnlyOneCell(selectedCell);
                     hud.ChangeState(FightHUDPanel.HUDPanelState.TargetConfirm);
                     yield return ExtendedElementaryAction.ContinueAction;
@@ -215,7 +214,7 @@ public class FireBlastForAnna : AbsSkill
             // Only entities tagged 敌人 are hit, whichever side cast the blast.
             if (entity.campTag == EntityCampTag.敌人)
             {
-                var _ar = new AttackRecord()
+                var attackRecord = new AttackRecord()
                 {
                     Source = SelfEntity,
                     Target = entity,
@@ -227,7 +226,7 @@ public class FireBlastForAnna : AbsSkill
                     }
                 };
                 // Each attack coroutine is run to completion before the next entity is hit.
-                var enumerator = ahm.Attack(_ar);
+                var enumerator = ahm.Attack(attackRecord);
                 while (enumerator.MoveNext())
                 {
                     yield return null;
