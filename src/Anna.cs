@@ -21,7 +21,6 @@ public class FireballForAnna : AbsSkill
 
     public override IEnumerator<ElementaryAction> OnAct()
     {
-        var tn = this;
         var em = FightController.Instance.EntityManager;
         var efm = FightController.Instance.EffectManager;
         var hud = FightController.Instance.HUDPanel;
@@ -57,7 +56,7 @@ public class FireballForAnna : AbsSkill
                         // 获取一个随机的敌人
                         // The target list is rebuilt for each fireball, so units killed by an
                         // earlier one are skipped.
-                        var enemys = em.GetEnemyEntitiesOf(tn.SelfEntity).FindAll(e => e.IsAlive);
+                        var enemys = em.GetEnemyEntitiesOf(SelfEntity).FindAll(e => e.IsAlive);
                         if (enemys.Count == 0)
                         {
                             // With no living enemies left, the rest of the fireballs are skipped.
@@ -66,7 +65,7 @@ public class FireballForAnna : AbsSkill
                         var targetEntity = enemys[UnityEngine.Random.Range(0, enemys.Count)];
                         yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.TurnTo(targetEntity.position));
 
-                        var spawnPosition = tn.SelfEntity.transform.position;
+                        var spawnPosition = SelfEntity.transform.position;
                         // Spawns 10 units above the caster, so the fireball falls onto the target.
                         spawnPosition.y += 10;
                         var fireball = efm.GenFireball(spawnPosition);
@@ -86,9 +85,9 @@ public class FireballForAnna : AbsSkill
                         // 爆炸并造成魔法伤害
                         var attackRecord = new AttackRecord()
                         {
-                            Source = tn.SelfEntity,
+                            Source = SelfEntity,
                             Target = targetEntity,
-                            Attack = new Attack() { Count = 1, Damage = tn.SelfEntity.tempProperty.ATK * 0.8f, Type = AttackType.MAGIC }
+                            Attack = new Attack() { Count = 1, Damage = SelfEntity.tempProperty.ATK * 0.8f, Type = AttackType.MAGIC }
                         };
                         yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.Attack(attackRecord));
                     }
@@ -119,7 +118,6 @@ public class FireBlastForAnna : AbsSkill
 
     public override IEnumerator<ElementaryAction> OnAct()
     {
-        var tn = this;
         var grid = FightController.Instance.HexGrid;
         var scheduler = FightController.Instance.FightScheduler;
         var hud = FightController.Instance.HUDPanel;
@@ -149,11 +147,11 @@ public class FireBlastForAnna : AbsSkill
                     yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.TurnTo(selectedCell.coordinates));
 
                     //计划2个turn后释放技能
-                    tn.NeedToReleaseOnTurn = scheduler.CurrentTurn + 2;
+                    NeedToReleaseOnTurn = scheduler.CurrentTurn + 2;
 
                     // 施法
-                    tn.effectCircleRange = new CenterRadiusRange(selectedCell.coordinates, 2);
-                    tn.effectCircleRitual = FightController.Instance.EffectManager.GenCircleRitual(tn.effectCircleRange);
+                    effectCircleRange = new CenterRadiusRange(selectedCell.coordinates, 2);
+                    effectCircleRitual = FightController.Instance.EffectManager.GenCircleRitual(effectCircleRange);
 
                     yield return ExtendedElementaryAction.BreakAction;
                 }
@@ -260,7 +258,6 @@ public class NormalSkillForAnna : AbsSkill
 
     public override IEnumerator<ElementaryAction> OnAct()
     {
-        var tn = this;
         var fc = FightController.Instance;
         var grid = fc.HexGrid;
         var hud = fc.HUDPanel;
@@ -291,9 +288,9 @@ public class NormalSkillForAnna : AbsSkill
                     // 造成魔法伤害
                     var attackRecord = new AttackRecord()
                     {
-                        Source = tn.SelfEntity,
+                        Source = SelfEntity,
                         Target = selectedEntity,
-                        Attack = new Attack() { Count = 1, Damage = tn.SelfEntity.tempProperty.ATK, Type = AttackType.MAGIC }
+                        Attack = new Attack() { Count = 1, Damage = SelfEntity.tempProperty.ATK, Type = AttackType.MAGIC }
                     };
                     yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.Attack(attackRecord));
 
@@ -314,12 +311,12 @@ public class NormalSkillForAnna : AbsSkill
                         hud.Notice("该位置没有实体");
                         yield return ExtendedElementaryAction.ContinueAction;
                     }
-                    if (touchedEntity == tn.SelfEntity)
+                    if (touchedEntity == SelfEntity)
                     {
                         hud.Notice("不能攻击自己");
                         yield return ExtendedElementaryAction.ContinueAction;
                     }
-                    if (touchedEntity.campTag == tn.SelfEntity.campTag)
+                    if (touchedEntity.campTag == SelfEntity.campTag)
                     {
                         hud.Notice("不能攻击友方");
                         yield return ExtendedElementaryAction.ContinueAction;
