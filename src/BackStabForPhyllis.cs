@@ -105,27 +105,27 @@ public class BackStabForPhyllis : AbsSkill
                 List<HexCoordinates> orderedCoords = selectedEntity.position.GetNeighborsOrderedByBack(
                     SelfEntity.position, 
                     selectedEntity.Range.GetNeighbors());
-                HexCoordinates canReach = HexCoordinates.None;
-                foreach (HexCoordinates cd in orderedCoords)
+                HexCoordinates dashCoordinates = HexCoordinates.None;
+                foreach (HexCoordinates coord in orderedCoords)
                 {
-                    if (grid.Contains(cd) && !pm.ExistedOn(cd))
+                    if (grid.Contains(coord) && !pm.ExistedOn(coord))
                     {
-                        canReach = cd;
+                        dashCoordinates = coord;
                         break;
                     }
                 }
-                Debug.Log("突袭到："+ canReach);
+                Debug.Log("突袭到："+ dashCoordinates);
 
                 
                 // The caster turns and moves onto the chosen cell before the attack, so the hit
                 // comes from the new position.
-                yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.ForceTurnTo(canReach));
-                yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.ForceMove(canReach));
+                yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.ForceTurnTo(dashCoordinates));
+                yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.ForceMove(dashCoordinates));
             }
 
             // The record is built directly so the damage type is physical and the distance-scaled
             // damage is used.
-            AttackRecord ar = new AttackRecord
+            AttackRecord attackRecord = new AttackRecord
             {
                 Source = SelfEntity,
                 Target = selectedEntity,
@@ -136,7 +136,7 @@ public class BackStabForPhyllis : AbsSkill
                     Type = AttackType.PHYSICAL
                 }
             };
-            yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.Attack(ar));
+            yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.Attack(attackRecord));
             
             yield return ExtendedElementaryAction.BreakAction;
 
