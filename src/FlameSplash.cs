@@ -64,7 +64,7 @@ public class FlameSplash : AbsSkill
             // Released comes first, ahead of the hit and the burn.
             yield return ExtendedElementaryAction.Released;
             
-            var ad = new AttackRecord
+            var attackRecord = new AttackRecord
             {
                 Source = SelfEntity,
                 Target = selectedEntity,
@@ -76,16 +76,16 @@ public class FlameSplash : AbsSkill
                 },
             };
 
-            yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.Attack(ad));
+            yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.Attack(attackRecord));
 
             // The burn is applied after the direct hit, so the target takes both.
-            var bd = new BuffRecord
+            var buffRecord = new BuffRecord
             {
                 Target = selectedEntity,
                 Buff = new BurnBuff((float)SelfEntity.tempProperty.ATK * 0.8f, fc.FightScheduler.CurrentTurn, SelfEntity)
             };
 
-            yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.Buff(bd));
+            yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.Buff(buffRecord));
 
             yield return ExtendedElementaryAction.BreakAction;
         }
