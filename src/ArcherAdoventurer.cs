@@ -157,10 +157,10 @@ public class PassiveSkillForBanditArcherBuff : SimplePropertyBuff
         "使防御力降低20%，持续一回合",
         ((EntityProperty, ExtraEntityProperty) input) =>
         {
-            var (property, EEP) = input;
+            var (property, extraProperty) = input;
             // Goes through float and truncates, e.g. 101 becomes 80 rather than 80.8.
             property.PRES = (ulong)(property.PRES * 0.8f);
-            return (property, EEP);
+            return (property, extraProperty);
         },
         BuffTag.DEBUFF, new TurnDuration(start, 2))
     {
