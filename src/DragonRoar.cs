@@ -60,12 +60,12 @@ public class DragonRoar : AbsSkill
         {
             yield return ElementaryAction.None;
         }
-        var e = pm.GetSortedEntityBasedOnDistanceTo(SelfEntity)
+        var nearestEnemy = pm.GetSortedEntityBasedOnDistanceTo(SelfEntity)
             .FirstOrDefault(x => x.IsAlive && x.campTag != SelfEntity.campTag);
-        if (e != null)
+        if (nearestEnemy != null)
         {
-            FightController.Instance.HUDPanel.Notice("巨龙标记了：" + e.entityName);
-            yield return ElementaryAction.Mark(e);
+            FightController.Instance.HUDPanel.Notice("巨龙标记了：" + nearestEnemy.entityName);
+            yield return ElementaryAction.Mark(nearestEnemy);
         }
     }
 }
