@@ -82,7 +82,7 @@ public class FlameSplash : AbsSkill
             var buffRecord = new BuffRecord
             {
                 Target = selectedEntity,
-                Buff = new BurnBuff((float)SelfEntity.tempProperty.ATK * 0.8f, fc.FightScheduler.CurrentTurn, SelfEntity)
+                Buff = new BurnBuff(SelfEntity.tempProperty.ATK * 0.8f, fc.FightScheduler.CurrentTurn, SelfEntity)
             };
 
             yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.Buff(buffRecord));
