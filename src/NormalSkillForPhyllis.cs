@@ -33,7 +33,7 @@ public class NormalSkillForPhyllis : AbsSkill
             init: () => NormalSkill_OnTouchSelect(),
             onConfirm: () => NormalSkill_OnTouchConfirm(),
             onCancel: SkillHelper.SimpleOnCancel,
-            onClickGridCell: (gridTouchInputData) => NormalSkill_OnTouchCancel(gridTouchInputData)
+            onClickGridCell: (gridTouchInputData) => NormalSkill_OnTouchCell(gridTouchInputData)
         );
         // Each phase's actions are passed straight through to the caller, so whoever drives OnAct
         // sees one continuous sequence of actions.
@@ -43,8 +43,8 @@ public class NormalSkillForPhyllis : AbsSkill
         IEnumerator<ElementaryAction> attackAct = SkillHelper.ScaffoldedAct(
             init: () => NormalSkill_OnTouchSelect2(),
             onConfirm: () => NormalSkill_OnTouchConfirm2(),
-            onCancel: () => NormalSkill_OnConfirm2(),
-            onClickGridCell: (gridTouchInputData) => NormalSkill_OnTouchCancel2(gridTouchInputData)
+            onCancel: () => NormalSkill_OnCancel2(),
+            onClickGridCell: (gridTouchInputData) => NormalSkill_OnTouchCell2(gridTouchInputData)
         );
         while (attackAct.MoveNext())
             yield return attackAct.Current;
@@ -52,7 +52,7 @@ public class NormalSkillForPhyllis : AbsSkill
         IEnumerator<ExtendedElementaryAction> NormalSkill_OnTouchSelect()
         {
             grid.ClearAlternatives();
-            // The highlighted range is the same radius 2 that the cancel handler checks, so what
+            // The highlighted range is the same radius 2 that the touch handler checks, so what
             // is shown and what is accepted stay in step.
             grid.SetAlternativeRange(new CenterRadiusRange(SelfEntity.position, 2));
             yield return ExtendedElementaryAction.None;
@@ -61,13 +61,13 @@ public class NormalSkillForPhyllis : AbsSkill
         IEnumerator<ExtendedElementaryAction> NormalSkill_OnTouchConfirm()
         {
             yield return ExtendedElementaryAction.Released;
-            // selectedCell is only set by a valid touch in NormalSkill_OnTouchCancel, so
+            // selectedCell is only set by a valid touch in NormalSkill_OnTouchCell, so
             // confirming before a valid cell has been picked would leave it null here.
             yield return ExtendedElementaryAction.ElementaryAction(ElementaryAction.Move(selectedCell.coordinates));
             yield return ExtendedElementaryAction.BreakAction;
         }
 
-        IEnumerator<ExtendedElementaryAction> NormalSkill_OnTouchCancel(GridTouchInputData gridTouchInputData)
+        IEnumerator<ExtendedElementaryAction> NormalSkill_OnTouchCell(GridTouchInputData gridTouchInputData)
         {
             HexCoordinates position = gridTouchInputData.Cell.coordinates;
             // Both checks are needed: CanMoveTo on its own does not enforce this skill's two-cell
@@ -115,7 +115,7 @@ public class NormalSkillForPhyllis : AbsSkill
 
         // This clears the touch highlights and alternatives and returns the HUD to target
         // selection before ending the phase.
-        IEnumerator<ExtendedElementaryAction> NormalSkill_OnConfirm2()
+        IEnumerator<ExtendedElementaryAction> NormalSkill_OnCancel2()
         {
             grid.ClearTouchedColor();
             grid.ClearAlternatives();
@@ -127,7 +127,7 @@ public class NormalSkillForPhyllis : AbsSkill
         // Rejections go from cheapest to most specific: empty cell, self, same camp, then
         // distance. The self check comes before the camp check so that its own message is the one
         // shown.
-        IEnumerator<ExtendedElementaryAction> NormalSkill_OnTouchCancel2(GridTouchInputData gridTouchInputData)
+        IEnumerator<ExtendedElementaryAction> NormalSkill_OnTouchCell2(GridTouchInputData gridTouchInputData)
         {
             AbsEntity touchedEntity = null;
             HexCell targetCell = null;

@@ -31,7 +31,7 @@ public class WhirlwindForPhyllis : AbsSkill
             init: () => NormalSkill_OnTouchSelect(),
             onConfirm: () => NormalSkill_OnTouchConfirm(),
             onCancel: SkillHelper.SimpleOnCancel,
-            onClickGridCell: (gridTouchInputData) => NormalSkill_OnTouchCancel(gridTouchInputData)
+            onClickGridCell: (gridTouchInputData) => NormalSkill_OnTouchCell(gridTouchInputData)
         );
 
         IEnumerator<ExtendedElementaryAction> NormalSkill_OnTouchSelect()
@@ -84,7 +84,7 @@ public class WhirlwindForPhyllis : AbsSkill
             yield return ExtendedElementaryAction.BreakAction;
         }
 
-        IEnumerator<ExtendedElementaryAction> NormalSkill_OnTouchCancel(GridTouchInputData gridTouchInputData)
+        IEnumerator<ExtendedElementaryAction> NormalSkill_OnTouchCell(GridTouchInputData gridTouchInputData)
         {
             HexCoordinates position = gridTouchInputData.Cell.coordinates;
 
