@@ -37,7 +37,7 @@ public class IceImpact : AbsSkill
             SkillHelper.EmptyIEnumeratorFunc,
             () =>
             {
-                IEnumerator<ExtendedElementaryAction> WaitForInput()
+                IEnumerator<ExtendedElementaryAction> OnConfirmed()
                 {
                     //等待至目标确定界面
                     yield return ExtendedElementaryAction.Released;
@@ -67,12 +67,12 @@ public class IceImpact : AbsSkill
                     yield return ExtendedElementaryAction.BreakAction;
                 }
 
-                return WaitForInput();
+                return OnConfirmed();
             },
             SkillHelper.SimpleOnCancel,
             gridTouchInputData =>
             {
-                IEnumerator<ExtendedElementaryAction> TargetConfirm()
+                IEnumerator<ExtendedElementaryAction> SelectTarget()
                 {
                     var entity = gridTouchInputData.Entity;
                     // An empty cell, the caster or an ally is rejected with a notice;
@@ -108,7 +108,7 @@ public class IceImpact : AbsSkill
                     yield return ExtendedElementaryAction.None;
                 }
 
-                return TargetConfirm();
+                return SelectTarget();
             }
         );
     }
