@@ -53,7 +53,7 @@ public class Block : AbsSkill
         var effectManager = fc.EffectManager;
         var hud = fc.HUDPanel;
 
-        IEnumerator<ExtendedElementaryAction> Action()
+        IEnumerator<ExtendedElementaryAction> Prepare()
         {
             hud.ChangeState(FightHUDPanel.HUDPanelState.TargetConfirm);
             yield break;
@@ -69,7 +69,7 @@ public class Block : AbsSkill
         }
 
         return SkillHelper.ScaffoldedActForNotSelectTarget(
-            Action,
+            Prepare,
             ActionOnConfirm,
             SkillHelper.SimpleOnCancel);
     }
