@@ -11,7 +11,7 @@ public class InventoryManager : MonoBehaviour
 	/// <summary>
 	/// Only indices 0 to 2 map to a player; any other index throws.
 	/// </summary>
-	public PlayerProperty CurrentPlayerProperty => packageDisplayer.i switch
+	public PlayerProperty CurrentPlayerProperty => packageDisplayer.characterIndex switch
 	{
 		0 => FightPropertyManager.Instance.FlsProperty,
 		1 => FightPropertyManager.Instance.AnnaProperty,

@@ -52,7 +52,7 @@ public class PackageDisplayer : MonoBehaviour
     [SerializeField] private Sprite jsSprite;
     [SerializeField] private Sprite annaSprite;
  
-    public int i { get; private set; }
+    public int characterIndex { get; private set; }
     private List<string> characterNameList = new List<string>();
  
     private void Awake()
@@ -66,7 +66,7 @@ public class PackageDisplayer : MonoBehaviour
         characterInfo.SetActive(false);
         // Must run before ShowCharacter, because the name list is empty until this fills it.
         InitCharacterChangeButton();
-        ShowCharacter(characterNameList[i]);
+        ShowCharacter(characterNameList[characterIndex]);
         distrustButton.gameObject.SetActive(false);
     }
  
@@ -90,10 +90,10 @@ public class PackageDisplayer : MonoBehaviour
         } 
         // The list shrinks when Js is dismissed, so an index left past the end is reset to Fls,
         // who is then shown.
-        if (i >= characterNameList.Count)
+        if (characterIndex >= characterNameList.Count)
         {
-            i = 0;
-            ShowCharacter(characterNameList[i]);
+            characterIndex = 0;
+            ShowCharacter(characterNameList[characterIndex]);
             UpdateEquipedEquipments();
         }
         // Texts are rewritten every frame so they follow any change to the shown property.
@@ -105,7 +105,7 @@ public class PackageDisplayer : MonoBehaviour
         // Unity calls Awake before the first OnEnable, so the list is already filled; each
         // reopening refreshes the shown character.
         UpdateAttributesText();
-        ShowCharacter(characterNameList[i]);
+        ShowCharacter(characterNameList[characterIndex]);
     }
  
     //玩家角色转换相关方法
@@ -115,7 +115,7 @@ public class PackageDisplayer : MonoBehaviour
         // present.
         characterNameList.Add("Fls");
         characterNameList.Add("Anna");
-        i = 0;
+        characterIndex = 0;
         UpdateEquipedEquipments();
  
         leftButton.onClick.AddListener(ShowLeftCharacter);
@@ -127,20 +127,20 @@ public class PackageDisplayer : MonoBehaviour
     private void ShowLeftCharacter()
     {
         // Stepping stops at the ends rather than wrapping.
-        if (i > 0)
+        if (characterIndex > 0)
         {
-            i--;
-            ShowCharacter(characterNameList[i]);
+            characterIndex--;
+            ShowCharacter(characterNameList[characterIndex]);
             UpdateEquipedEquipments();
         }
     }
  
     private void ShowRightCharacter()
     {
-        if (i < (characterNameList.Count - 1))
+        if (characterIndex < (characterNameList.Count - 1))
         {
-            i++;
-            ShowCharacter(characterNameList[i]);
+            characterIndex++;
+            ShowCharacter(characterNameList[characterIndex]);
             UpdateEquipedEquipments();
         }
     }
@@ -185,7 +185,7 @@ public class PackageDisplayer : MonoBehaviour
  
     private void UpdateAttributesText()
     {
-        characterNameText.text = GetCharacterName(characterNameList[i]);
+        characterNameText.text = GetCharacterName(characterNameList[characterIndex]);
         careerText.text = _playerProperty.career.GetCareerName();
         strengthText.text = _playerProperty.strength.ToString();
         maxHealthText.text = _playerProperty.maxHealth.ToString();
@@ -241,7 +241,7 @@ public class PackageDisplayer : MonoBehaviour
     public int Wear(Item item)
     {
         var save = WorldDataManager.Instance.Data.playerSaveData;
-        var equipments = characterNameList[i] switch
+        var equipments = characterNameList[characterIndex] switch
         {
             "Fls" => save.flsEquipments,
             "Js" => save.JsEquipments,
@@ -256,7 +256,7 @@ public class PackageDisplayer : MonoBehaviour
             _ when packageSkillBookSlot1.inventoryItem != null && packageSkillBookSlot2.inventoryItem == null => Swap(ref equipments.skillBookID2),
             _ => Swap(ref equipments.skillBookID1)
         };
-        ShowCharacter(characterNameList[i]);
+        ShowCharacter(characterNameList[characterIndex]);
         UpdateEquipedEquipments();
         UpdateAttributesText();
         return wornBefore;
@@ -303,10 +303,10 @@ public class PackageDisplayer : MonoBehaviour
  
     private void DistrustJs()
     {
-        // Switches to Fls at index 0 before removing Js, so i never points past the shortened
-        // list.
-        i = 0;
-        ShowCharacter(characterNameList[i]);
+        // Switches to Fls at index 0 before removing Js, so characterIndex never points past
+        // the shortened list.
+        characterIndex = 0;
+        ShowCharacter(characterNameList[characterIndex]);
         UpdateEquipedEquipments();
         characterNameList.Remove("Js");
         // Clearing hasJs stops Update from adding Js back on the next frame.
