@@ -28,16 +28,16 @@ public class InventoryManager : MonoBehaviour
 	/// </summary>
 	public List<PackageItemData> GetPackageItemDataList()
 	{
-		var items = packageEquipmentSlots;
-		List<PackageItemData> data = new List<PackageItemData>(items.Count);
-		foreach(var item in items)
+		var slots = packageEquipmentSlots;
+		List<PackageItemData> data = new List<PackageItemData>(slots.Count);
+		foreach(var slot in slots)
 		{
-			if(item.inventoryItem == null)
+			if(slot.inventoryItem == null)
 			{
 				data.Add(new PackageItemData(-1));
 				continue;
 			}
-			data.Add(new PackageItemData(item.inventoryItem.item.itemID));
+			data.Add(new PackageItemData(slot.inventoryItem.item.itemID));
 		}
 		return data;
 	}
@@ -319,7 +319,7 @@ public class InventoryManager : MonoBehaviour
 	{
 		packageEquipmentSlots=new List<InventorySlot>();
 		//背包容器初始化（背包界面开始时是关闭的，关闭的插槽也要取到）
-		foreach (var item in packageEquipmentSlotsParent.GetComponentsInChildren<InventorySlot>(true)) packageEquipmentSlots.Add(item);
+		foreach (var slot in packageEquipmentSlotsParent.GetComponentsInChildren<InventorySlot>(true)) packageEquipmentSlots.Add(slot);
 		//外部存档数据加载
 		var dataManager = WorldDataManager.Instance;
 		//1.加载存档
