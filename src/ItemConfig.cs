@@ -177,20 +177,20 @@ public class EquipmentItem : Item
         get
         {
             // Career names in fixed order: soldier, mage, assistant.
-            List<string> tmp = new List<string>();
+            List<string> careers = new List<string>();
             if (fitSolider)
             {
-                tmp.Add("战士");
+                careers.Add("战士");
             }
             if (fitMage)
             {
-                tmp.Add("法师");
+                careers.Add("法师");
             }
             if (fitAssistant)
             {
-                tmp.Add("辅助");
+                careers.Add("辅助");
             }
-            return tmp;
+            return careers;
         }
     }
 
