@@ -23,9 +23,9 @@ public class BoxAttackArea : AttackArea
             box.transform.rotation,
             0,
             OppositeLayerMask(combatCamp));
-        foreach (RaycastHit c in hitColliders)
+        foreach (RaycastHit hit in hitColliders)
         {
-            WorldCreature worldCreature = c.transform.GetComponent<WorldCreature>();
+            WorldCreature worldCreature = hit.transform.GetComponent<WorldCreature>();
             if (worldCreature) {
                 didAtt = true;
             }
