@@ -95,49 +95,49 @@ public class StoryListener
     }
     public void StoryProcess04_01_04(DialogConfig dialog)
     {
-        var side = MainSceneStory.Instance;
+        var story = MainSceneStory.Instance;
         var ui = GameUIManager.Instance;
         var ge = GameEventManager.Instance;
-        var ie = InventoryManager.Instance;
+        var im = InventoryManager.Instance;
         var wd = WorldDataManager.Instance;
         // These three dialogs are the possible endings of the ironNPC talk. Any of them closes the
         // quest; only the reward bonus differs.
-        if (dialog == side.dialog_04_01_04 || dialog == side.dialog_04_01_05 || dialog == side.dialog_04_01_04_2)
+        if (dialog == story.dialog_04_01_04 || dialog == story.dialog_04_01_05 || dialog == story.dialog_04_01_04_2)
         {
             ge.dialogConfigEndEvent.RemoveListener(StoryProcess04_01_04);
             ui.mainTaskTip.RemoveSideTask("获取铁矿和合金矿");
             ui.destinationMark.HideMark();
             // One iron ore and one alloy ore are used up, matching the single pickup of each.
-            ie.ReduceItems(5001, 1);
-            ie.ReduceItems(5002, 1);
-            if (dialog == side.dialog_04_01_05)
+            im.ReduceItems(5001, 1);
+            im.ReduceItems(5002, 1);
+            if (dialog == story.dialog_04_01_05)
             {
                 // Item 3001 must be configured as an EquipmentItem. Otherwise the cast yields null
                 // and the next line throws.
                 EquipmentItem weapon = wd.itemConfig.FindItemByID(3001) as EquipmentItem;
                 // For this ending the weapon gets +20 addStrength and the armour has no bonus.
                 weapon.addStrength += 20;
-                ie.AddItem(weapon);
+                im.AddItem(weapon);
                 EquipmentItem armour = wd.itemConfig.FindItemByID(4001) as EquipmentItem;
-                ie.AddItem(armour);
+                im.AddItem(armour);
             }
-            else if (dialog == side.dialog_04_01_04)
+            else if (dialog == story.dialog_04_01_04)
             {
                 EquipmentItem armour = wd.itemConfig.FindItemByID(4001) as EquipmentItem;
                 // For this ending the armour gets +200 addMaxHealth and +20 addPhysicalDefence,
                 // and the weapon has no bonus.
                 armour.addMaxHealth += 200;
                 armour.addPhysicalDefence += 20;
-                ie.AddItem(armour);
+                im.AddItem(armour);
                 EquipmentItem weapon = wd.itemConfig.FindItemByID(3001) as EquipmentItem;
-                ie.AddItem(weapon);
+                im.AddItem(weapon);
             }
             else
             {
                 EquipmentItem armour = wd.itemConfig.FindItemByID(4001) as EquipmentItem;
-                ie.AddItem(armour);
+                im.AddItem(armour);
                 EquipmentItem weapon = wd.itemConfig.FindItemByID(3001) as EquipmentItem;
-                ie.AddItem(weapon);
+                im.AddItem(weapon);
             }
             // After the reward, ironNPC goes back to its common dialog so the quest cannot be
             // offered again.
