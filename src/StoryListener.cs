@@ -112,31 +112,31 @@ public class StoryListener
             im.ReduceItems(5002, 1);
             if (dialog == story.dialog_04_01_05)
             {
-                // Item 3001 must be configured as an EquipmentItem. Otherwise the cast yields null
-                // and the next line throws.
-                EquipmentItem weapon = wd.itemConfig.FindItemByID(3001) as EquipmentItem;
+                // Item 3001 must be in the item config. Otherwise FindItemByID yields null and the
+                // next line throws.
+                EquipmentItem weapon = wd.itemConfig.FindItemByID(3001);
                 // For this ending the weapon gets +20 addStrength and the armour has no bonus.
                 weapon.addStrength += 20;
                 im.AddItem(weapon);
-                EquipmentItem armour = wd.itemConfig.FindItemByID(4001) as EquipmentItem;
+                EquipmentItem armour = wd.itemConfig.FindItemByID(4001);
                 im.AddItem(armour);
             }
             else if (dialog == story.dialog_04_01_04)
             {
-                EquipmentItem armour = wd.itemConfig.FindItemByID(4001) as EquipmentItem;
+                EquipmentItem armour = wd.itemConfig.FindItemByID(4001);
                 // For this ending the armour gets +200 addMaxHealth and +20 addPhysicalDefence,
                 // and the weapon has no bonus.
                 armour.addMaxHealth += 200;
                 armour.addPhysicalDefence += 20;
                 im.AddItem(armour);
-                EquipmentItem weapon = wd.itemConfig.FindItemByID(3001) as EquipmentItem;
+                EquipmentItem weapon = wd.itemConfig.FindItemByID(3001);
                 im.AddItem(weapon);
             }
             else
             {
-                EquipmentItem armour = wd.itemConfig.FindItemByID(4001) as EquipmentItem;
+                EquipmentItem armour = wd.itemConfig.FindItemByID(4001);
                 im.AddItem(armour);
-                EquipmentItem weapon = wd.itemConfig.FindItemByID(3001) as EquipmentItem;
+                EquipmentItem weapon = wd.itemConfig.FindItemByID(3001);
                 im.AddItem(weapon);
             }
             // After the reward, ironNPC goes back to its common dialog so the quest cannot be
