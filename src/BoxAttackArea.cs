@@ -25,8 +25,7 @@ public class BoxAttackArea : AttackArea
             OppositeLayerMask(combatCamp));
         foreach (RaycastHit hit in hitColliders)
         {
-            WorldCreature worldCreature = hit.transform.GetComponent<WorldCreature>();
-            if (worldCreature) {
+            if (hit.transform.GetComponent<WorldCreature>()) {
                 didAtt = true;
             }
         }

@@ -73,8 +73,7 @@ public class PackageDisplayer : MonoBehaviour
     private void Update()
     {
         // Keeps the list in step with hasJs on every frame.
-        var hasJs = FightPropertyManager.Instance.hasJs;
-        if (hasJs)
+        if (FightPropertyManager.Instance.hasJs)
         {
             if (!characterNameList.Contains("Js"))
             {
@@ -160,14 +159,13 @@ public class PackageDisplayer : MonoBehaviour
             "Anna" => FightPropertyManager.Instance.AnnaProperty,
             _ => throw new ArgumentOutOfRangeException(nameof(name), name, null)
         };
-        var characterSprite = name switch
+        characterImage.sprite = name switch
         {
             "Fls" => flsSprite,
             "Js" => jsSprite,
             "Anna" => annaSprite,
             _ => throw new ArgumentOutOfRangeException(nameof(name), name, null)
         };
-        characterImage.sprite = characterSprite;
     }
  
  

@@ -41,8 +41,7 @@ public class SaveHelper
     {
         if (!File.Exists(Application.persistentDataPath + SaveFileName)) return;
         string json = File.ReadAllText(Application.persistentDataPath + SaveFileName);
-        SaveData saveData = JsonUtility.FromJson<SaveData>(json);
-        WorldDataManager.Instance.Data = saveData;
+        WorldDataManager.Instance.Data = JsonUtility.FromJson<SaveData>(json);
     }
 
     static void SerializeSaveData(SaveData data)
