@@ -1,4 +1,4 @@
-// The jobs of the fight scene (issue 3), each played from the start as a player plays it.
+// The jobs of the fight scene, each played from the start as a player plays it.
 using System.Collections.Generic;
 using System.Linq;
 using Microlight.MicroBar;

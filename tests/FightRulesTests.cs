@@ -1,4 +1,4 @@
-// The rules the fight rests on (issue 3), through the game's own classes as the fight uses them.
+// The rules the fight rests on, through the game's own classes as the fight uses them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
