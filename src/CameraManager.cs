@@ -27,7 +27,7 @@ public class CameraManager : MonoBehaviour
 
 
     /// <summary>
-    /// ChangeStage only records the state; Update reapplies its preset every frame.
+    /// ChangeState only records the state; Update reapplies its preset every frame.
     /// </summary>
     public CameraState State { get; private set; }
 
@@ -49,7 +49,7 @@ public class CameraManager : MonoBehaviour
         DestinationRotation = FightRotation;
     }
 
-    public void ChangeStage(CameraState state)
+    public void ChangeState(CameraState state)
     {
         this.State = state;
     }
@@ -141,23 +141,23 @@ public class CameraManager : MonoBehaviour
     {
         if (State == CameraState.Fight)
         {
-            ChangeStage(CameraState.Fight2);
+            ChangeState(CameraState.Fight2);
         }
         else if (State == CameraState.Fight2)
         {
-            ChangeStage(CameraState.Fight3);
+            ChangeState(CameraState.Fight3);
         }
         else if (State == CameraState.Fight3)
         {
-            ChangeStage(CameraState.Fight4);
+            ChangeState(CameraState.Fight4);
         }
         else if (State == CameraState.Fight4)
         {
-            ChangeStage(CameraState.FightFree);
+            ChangeState(CameraState.FightFree);
         }
         else if (State == CameraState.FightFree)
         {
-            ChangeStage(CameraState.Fight);
+            ChangeState(CameraState.Fight);
         }
     }
 }

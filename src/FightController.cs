@@ -165,7 +165,7 @@ public class FightController : MonoBehaviour
         }
         Stage = FightStage.Place;
         PanelManager.Push(new PrePlayPanelInfo());
-        CameraManager.ChangeStage(CameraState.Place);
+        CameraManager.ChangeState(CameraState.Place);
         // Steps the placement coroutine one frame per inner step until placing is done.
         var placeEnumerator = PlaceStageScheduler.Place();
         while (placeEnumerator.MoveNext())
@@ -177,7 +177,7 @@ public class FightController : MonoBehaviour
         PanelManager.Push(new LoadingPanelInfo());
         yield return new WaitForSeconds(1);
         PanelManager.Pop();
-        CameraManager.ChangeStage(CameraState.Fight);
+        CameraManager.ChangeState(CameraState.Fight);
         // Entities that were not placed are filtered out before the fight state and per-entity
         // init.
         EntityManager.FilterEntitiesPlaced();
