@@ -33,7 +33,7 @@ public class ChargeBowForBanditArcher : AbsSkill
 
         // Targeting is automatic with no player input, so this skill yields ElementaryActions
         // directly.
-        AbsEntity entity = em.GetRandomEnemyOfBaseOnTaunt(SelfEntity);
+        AbsEntity entity = em.GetRandomEnemyBasedOnTaunt(SelfEntity);
 
         // A missing target cancels before Released, so the cast is not committed.
         if (!entity)
@@ -102,7 +102,7 @@ public class NormalSkillForBanditArcher : AbsSkill
         var scheduler = FightController.Instance.FightScheduler;
         var hud = FightController.Instance.HUDPanel;
         var em = FightController.Instance.EntityManager;
-        AbsEntity entity = em.GetRandomEnemyOfBaseOnTaunt(SelfEntity);
+        AbsEntity entity = em.GetRandomEnemyBasedOnTaunt(SelfEntity);
         if (!entity)
         {
             hud.Notice("没有找到敌人");

@@ -43,7 +43,7 @@ public class ChainLightning : AbsSkill
 
             // The second target is picked after the first hit lands, so the first hit may already
             // have removed that target from the pool.
-            var nextTarget = FightController.Instance.EntityManager.GetRandomEnemyOfBaseOnTaunt(SelfEntity);
+            var nextTarget = FightController.Instance.EntityManager.GetRandomEnemyBasedOnTaunt(SelfEntity);
 
             // With no enemy left, the early exit skips the reset below, so the pending turn and
             // target stay set.

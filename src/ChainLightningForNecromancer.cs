@@ -35,7 +35,7 @@ public class ChainLightningForNecromancer : AbsSkill
 
         // The target comes from the entity manager's taunt-aware random pick, not from player
         // input.
-        AbsEntity entity = em.GetRandomEnemyOfBaseOnTaunt(SelfEntity);
+        AbsEntity entity = em.GetRandomEnemyBasedOnTaunt(SelfEntity);
         if (entity == null)
         {
             hud.Notice("没有目标可以攻击");
@@ -60,7 +60,7 @@ public class ChainLightningForNecromancer : AbsSkill
             AttackRecord attackRecord = AttackRecord.OneCountAttack(SelfEntity, SelectedEntity, AttackType.MAGIC, SelfEntity.tempProperty.ATK * 1.8f);
             var enumerator = FightController.Instance.AttackHealManager.Attack(attackRecord);
             while (enumerator.MoveNext()) yield return null;
-            AbsEntity nextTarget = em.GetRandomEnemyOfBaseOnTaunt(SelfEntity);
+            AbsEntity nextTarget = em.GetRandomEnemyBasedOnTaunt(SelfEntity);
             if (nextTarget == null)
             {
                 hud.Notice("没有目标可以攻击");

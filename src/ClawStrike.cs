@@ -23,7 +23,7 @@ public class ClawStrike : AbsSkill
         EntityManager entityManager = FightController.Instance.EntityManager;
         PositionManager pm = FightController.Instance.PositionManager;
         FightHUDPanel hud = FightController.Instance.HUDPanel;
-        var entity = entityManager.GetRandomEnemyOfBaseOnTaunt(SelfEntity);
+        var entity = entityManager.GetRandomEnemyBasedOnTaunt(SelfEntity);
         // With no target the skill ends before Released, so nothing is spent on an empty attack.
         if (entity == null)
         {

@@ -23,7 +23,7 @@ public class CurseForNecromancer : AbsSkill
         FightHUDPanel hud = FightController.Instance.HUDPanel;
 
         // The target is picked by the taunt-aware random selection rather than by touch.
-        AbsEntity entity = em.GetRandomEnemyOfBaseOnTaunt(SelfEntity);
+        AbsEntity entity = em.GetRandomEnemyBasedOnTaunt(SelfEntity);
         if (entity == null)
         {
             hud.Notice("没有目标可以攻击");

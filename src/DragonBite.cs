@@ -34,7 +34,7 @@ public class DragonBite : AbsSkill
         }
         else
         {
-            entity = entityManager.GetRandomEnemyOfBaseOnTaunt(SelfEntity);
+            entity = entityManager.GetRandomEnemyBasedOnTaunt(SelfEntity);
         }
 
         if (entity == null)

@@ -24,7 +24,7 @@ public class DragonBreath : AbsSkill
         FightScheduler scheduler = FightController.Instance.FightScheduler;
         EntityManager entityManager = FightController.Instance.EntityManager;
         yield return ElementaryAction.Released;
-        var entity = entityManager.GetRandomEnemyOfBaseOnTaunt(SelfEntity);
+        var entity = entityManager.GetRandomEnemyBasedOnTaunt(SelfEntity);
         // The circle centres on a taunt-aware random enemy, or on a random cell when there is
         // none, so a charge always happens.
         if (entity != null)

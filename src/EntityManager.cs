@@ -90,7 +90,7 @@ public class EntityManager : IEnumerable<AbsEntity>
     /// 暂用仇恨机制：按仇恨值加权随机选择敌人
     /// NOTE: 仇恨值为 0 不代表不会被仇恨 Random 选中，仅仅指没有主动仇恨敌人
     /// </summary>
-    public AbsEntity GetRandomEnemyOfBaseOnTaunt(AbsEntity entity)
+    public AbsEntity GetRandomEnemyBasedOnTaunt(AbsEntity entity)
     {
         // This reads the manager on FightController.Instance, not this instance.
         var enemies = FightController.Instance.EntityManager.GetEnemyEntitiesOf(entity);
@@ -101,7 +101,7 @@ public class EntityManager : IEnumerable<AbsEntity>
         // values 3,0,2 (sum 5), a 0, 1 or 2 picks the first unit, because the check is < 0 after
         // subtracting, and a 3 or 4 the third. A total of 0 gives 0, which no unit takes.
         long random = UnityEngine.Random.Range(0, (int)tauntSum);
-        Debug.Log("调用了：GetRandomEnemyOfBaseOnTaunt");
+        Debug.Log("调用了：GetRandomEnemyBasedOnTaunt");
         Debug.Log("tauntSum: "+ tauntSum.ToString() + " random: " + random.ToString());
         foreach (var e in enemies)
         {

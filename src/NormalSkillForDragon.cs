@@ -21,7 +21,7 @@ public class NormalSkillForDragon : AbsSkill
     {
         EntityManager entityManager = FightController.Instance.EntityManager;
         FightHUDPanel hud = FightController.Instance.HUDPanel;
-        AbsEntity entity = entityManager.GetRandomEnemyOfBaseOnTaunt(SelfEntity);
+        AbsEntity entity = entityManager.GetRandomEnemyBasedOnTaunt(SelfEntity);
         if (entity == null)
         {
             hud.Notice("没有目标可以攻击");

@@ -24,7 +24,7 @@ public class NormalSkillForNecromancer : AbsSkill
         EntityManager em = FightController.Instance.EntityManager;
         FightHUDPanel hud = FightController.Instance.HUDPanel;
 
-        AbsEntity entity = em.GetRandomEnemyOfBaseOnTaunt(SelfEntity);
+        AbsEntity entity = em.GetRandomEnemyBasedOnTaunt(SelfEntity);
         if (entity == null)
         {
             hud.Notice("没有目标可以攻击");

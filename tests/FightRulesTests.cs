@@ -20,7 +20,7 @@ public class FightRulesTests : FightTest
             low.property.TAUNT = low.tempProperty.TAUNT = 0;
             for (int frame = 0; frame < 20; frame++, Host.Step())
             {
-                Assert.Same(high, Fight.EntityManager.GetRandomEnemyOfBaseOnTaunt(wolf));
+                Assert.Same(high, Fight.EntityManager.GetRandomEnemyBasedOnTaunt(wolf));
                 var (target, cell) = pm.GetRandomReachableEnemyAndCoordinatesBaseOnTaunt(wolf);
                 Assert.Same(high, target);
                 Assert.Equal(1, cell.DistanceTo(high.position));        // and a free cell beside it to strike from
