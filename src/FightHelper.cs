@@ -9,7 +9,7 @@ public class FightHelper
         PlayerInputManager.Instance.CloseAllInput(true);
         // Snapshots the world and flags the main scene to rebuild from it on return.
         WorldDataManager.Instance.SaveToMemory();
-        WorldDataManager.Instance.NeedToInitFormSaveData = true;
+        WorldDataManager.Instance.NeedToInitFromSaveData = true;
         FightDataManager.Instance.FightConfig = config;
         // Clears handlers from an earlier fight so that old onEnd callbacks never fire.
         FightDataManager.Instance.FightEndEvent.RemoveAllListeners();
@@ -26,7 +26,7 @@ public class FightHelper
     {
         PlayerInputManager.Instance.CloseAllInput(true);
         WorldDataManager.Instance.SaveToMemory();
-        WorldDataManager.Instance.NeedToInitFormSaveData = true;
+        WorldDataManager.Instance.NeedToInitFromSaveData = true;
         //对战剧情     
         FightDataManager.Instance.FightConfig = new FightConfig()
         {

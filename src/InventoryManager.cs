@@ -323,7 +323,7 @@ public class InventoryManager : MonoBehaviour
 		//外部存档数据加载
 		var dataManager = WorldDataManager.Instance;
 		//1.加载存档
-		if (dataManager.NeedToInitFormSaveData)
+		if (dataManager.NeedToInitFromSaveData)
 		{
 			for (int i = 0; i < packageEquipmentSlots.Count; i++)
 			{

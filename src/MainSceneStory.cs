@@ -113,7 +113,7 @@ public class MainSceneStory : MonoBehaviour
     {
         // Back from a fight the step saved before it is taken up again; its side progress is not
         // saved and starts over.
-        if (WorldDataManager.Instance.NeedToInitFormSaveData)
+        if (WorldDataManager.Instance.NeedToInitFromSaveData)
         {
             storyProcess = WorldDataManager.Instance.Data.gameProcessSaveData.storyProcess;
         }

@@ -34,7 +34,7 @@ public class SaveHelper
         DeserializeSaveData();
         // The flag is set so the main scene, entered next, builds its package and story step from
         // Data; with no save file Data is left unchanged.
-        WorldDataManager.Instance.NeedToInitFormSaveData = true;
+        WorldDataManager.Instance.NeedToInitFromSaveData = true;
     }
 
     private void DeserializeSaveData()

@@ -43,7 +43,7 @@ public class WorldDataManager : MonoBehaviour
     /// When set, the main scene builds its package and story step from Data instead of from its
     /// starting config.
     /// </summary>
-    public bool NeedToInitFormSaveData { get; set; }
+    public bool NeedToInitFromSaveData { get; set; }
 
     /// <summary>
     /// Set when the opening story setting has been shown; the main scene raises

@@ -221,7 +221,7 @@ public class StoryTests : VillagePlay
     {
         WorldDataManager.Instance.SaveToMemory();
         WorldDataManager.Instance.Data.gameProcessSaveData.storyProcess = step;
-        WorldDataManager.Instance.NeedToInitFormSaveData = true;
+        WorldDataManager.Instance.NeedToInitFromSaveData = true;
         SceneLoader.instance.LoadScene("MainScene", true);
         Run("frames 3");
     }

@@ -49,7 +49,7 @@ public class VillageRulesTests : VillagePlay
         Assert.Equal(1002, data.playerSaveData.JsEquipments.accessoryID);
         Assert.Equal(3002, data.playerSaveData.flsEquipments.weaponID);
         Assert.Equal(5, data.gameProcessSaveData.storyProcess);
-        Assert.True(WorldDataManager.Instance.NeedToInitFormSaveData);
+        Assert.True(WorldDataManager.Instance.NeedToInitFromSaveData);
     }
 
     [Fact]
