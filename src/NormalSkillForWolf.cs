@@ -24,7 +24,7 @@ public class NormalSkillForWolf : AbsSkill
 
         // The target is chosen at random among reachable enemies, weighted by taunt as the method
         // name implies; no player input is needed.
-        var (target, targetCoordinates) = positionManager.GetRandomReachableEnemyAndCoordinatesBaseOnTaunt(SelfEntity);
+        var (target, targetCoordinates) = positionManager.GetRandomReachableEnemyAndCoordinatesBasedOnTaunt(SelfEntity);
         if (!target)
         {
             hud.Notice("没有找到敌人");

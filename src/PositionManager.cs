@@ -366,7 +366,7 @@ public class PositionManager
     /// 返回一个待砍对象，和距离该对象最近，且有效路径内单位待砍的坐标
     /// 待砍对象不一定是最近的（有概率随机会选择别的敌方单位作为目标的）
     /// </summary>
-    public (AbsEntity result, HexCoordinates coordinates) GetRandomReachableEnemyAndCoordinatesBaseOnTaunt(
+    public (AbsEntity result, HexCoordinates coordinates) GetRandomReachableEnemyAndCoordinatesBasedOnTaunt(
         AbsEntity sourceEntity)
     {
         AbsEntity result = null;

@@ -21,7 +21,7 @@ public class FightRulesTests : FightTest
             for (int frame = 0; frame < 20; frame++, Host.Step())
             {
                 Assert.Same(high, Fight.EntityManager.GetRandomEnemyBasedOnTaunt(wolf));
-                var (target, cell) = pm.GetRandomReachableEnemyAndCoordinatesBaseOnTaunt(wolf);
+                var (target, cell) = pm.GetRandomReachableEnemyAndCoordinatesBasedOnTaunt(wolf);
                 Assert.Same(high, target);
                 Assert.Equal(1, cell.DistanceTo(high.position));        // and a free cell beside it to strike from
                 Assert.True(pm.CanMoveTo(wolf, cell));
